@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using ABPDUnmanagedInterface;
-using BelneLia.AspenPlus.MolecularDrawing.Interop;
 
 namespace BelneLia.BatchPlus.ResourceDialogs
 {

@@ -1,5 +1,4 @@
 using BelneLia.BatchPlus.ApplicationABPD;
-using BelneLia.BatchPlus.Operations.Configuration;
 using System.ComponentModel;
 using System.Reflection;
 

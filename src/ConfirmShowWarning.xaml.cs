@@ -1,4 +1,3 @@
-using BelneLia.BatchPlus.Operations.Configuration;
 using System;
 using System.Reflection;
 using System.Windows;

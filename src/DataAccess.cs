@@ -1,11 +1,7 @@
-using BelneLia.BatchPlus.BLL;
 using BelneLia.BatchPlus.Utility;
-using BelneLia.BatchPlus.DAL;
 using System.Collections.Generic;
-using Infragistics.Windows.DataPresenter;
 using BelneLia.BatchPlus.Types;
 using System.Collections;
-using Infragistics.Windows.Editors;
 using System.Windows;
 using System.Windows.Controls;
 

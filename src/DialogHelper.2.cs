@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
-using System.Runtime.Remoting.Channels;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -16,11 +15,8 @@ using System.Windows.Threading;
 using System.Xml.Serialization;
 
 using BelneLia.BatchPlus.ApplicationABPD;
-using BelneLia.BatchPlus.DataAccess;
 using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.Types;
-using BelneLia.BatchPlus.Utility;
-using BelneLia.BatchPlus.Operations;
 using Application = System.Windows.Application;
 using BelneLia.BatchPlus.Operations.Configuration;
 namespace BelneLia.BatchPlus.ResourceDialogs

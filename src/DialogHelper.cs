@@ -14,11 +14,8 @@ using System.Data;
 using BelneLia.BatchPlus.Utility;
 using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.Operations.Configuration;
-using BelneLia.BatchPlus.Operations.UserInterface;
 using BelneLia.BatchPlus.ApplicationABPD;
-using BelneLia.BatchPlus.DataAccessLayer;
 using BelneLia.BatchPlus.Operations.DynamicListManager;
-using BelneLia.BatchPlus.ConfiguratorAccessor;
 using BelneLia.BatchPlus.Types;
 
 

@@ -3,8 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using BelneLia.BatchPlus.Operations.Configuration;
-using BelneLia.BatchPlus.Types;
 
 namespace BelneLia.BatchPlus.ResourceDialogs
 {

@@ -15,7 +15,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using BelneLia.BatchPlus.Types;
 using BelneLia.BatchPlus.Operations.Configuration;
-using BelneLia.BatchPlus.ErrorReporter;
 
 namespace BelneLia.BatchPlus.ResourceDialogs
 {

@@ -12,7 +12,6 @@ using System.Text;
 	using ABPDCC = ABPDCodeCoverage;
 	using Infragistics.Windows.Editors;
 	using BelneLia.BatchPlus.Operations.Configuration;
-	using BelneLia.BatchPlus.DataAccessLayer;
 	using Infragistics.Windows.DataPresenter;
 	using BelneLia.BatchPlus.Types;
 	using BelneLia.BatchPlus.Types.PercentEmissionDevice;

@@ -3,11 +3,9 @@ using System.Windows.Controls;
 using System.Windows;
 
 
-using Infragistics.Windows.Editors;
 
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.Operations.Configuration;
-using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.Types;
 
 namespace BelneLia.BatchPlus.ResourceDialogs

@@ -12,7 +12,6 @@ using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.Editors;
 using BelneLia.BatchPlus.ApplicationABPD ;
-using BelneLia.BatchPlus.DataAccessLayer;
 using BelneLia.BatchPlus.ErrorReporter ;
 using BelneLia.BatchPlus.Operations.Configuration;
 using System.Globalization;

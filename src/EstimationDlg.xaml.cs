@@ -27,23 +27,17 @@ using System.Windows.Media.Imaging;
 
 using Microsoft.Win32;
 
-using BelneLia.Data;
 using BelneLia.BatchPlus.ApplicationABPD;
-using BelneLia.BatchPlus.Utility;
-using BelneLia.BatchPlus.SystemServices;
 using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.Types;
-using BelneLia.MSGLog;
 
 using ABPDUnmanagedInterface;
 
-using Infragistics;
 using Infragistics.Windows;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.Editors;
 
-using BelneLia.AspenPlus.Happ;
 
 namespace BelneLia.BatchPlus.ResourceDialogs
 {

@@ -5,7 +5,6 @@ using System.Windows.Input;
 
 using BelneLia.BatchPlus.Operations.Configuration;
 using BelneLia.BatchPlus.ErrorReporter;
-using BelneLia.BatchPlus.Utilities;
 using BelneLia.BatchPlus.Types;
 using BelneLia.BatchPlus.ApplicationABPD;
 

@@ -6,7 +6,6 @@ using BelneLia.BatchPlus.Types;
 using BelneLia.BatchPlus.Operations.Configuration;
 using System.Collections.Generic;
 using BelneLia.BatchPlus.Utility;
-using BelneLia.BatchPlus.Resources.Dialogs;
 using System.Collections.ObjectModel;
 
 namespace BelneLia.BatchPlus.ResourceDialogs {

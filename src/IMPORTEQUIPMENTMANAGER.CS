@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.OleDb;
 using System.Windows;
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.ErrorReporter;

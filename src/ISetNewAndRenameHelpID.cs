@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using BelneLia.BatchPlus.ApplicationABPD;
 
 namespace BelneLia.BatchPlus.ResourceDialogs
 {

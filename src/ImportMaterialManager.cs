@@ -5,16 +5,11 @@ using System.IO;
 using System.Windows;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Reflection;
 
 using BelneLia.BatchPlus.Types;
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.ErrorReporter;
-using BelneLia.BatchPlus.Utility;
-using BelneLia.AspenPlus.MolecularDrawing;
-using BelneLia.BatchPlus.DataAccessLayer;
-using BelneLia.BatchPlus.ABPDUnmanagedInterface;
 using BelneLia.BatchPlus.Operations.Configuration;
 using Microsoft.Win32;
 

@@ -14,13 +14,10 @@ using System.Collections.ObjectModel;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
-using Infragistics.Windows.Data;
 
-using Utility;
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.Operations.Configuration;
-using BelneLia.BatchPlus.Operations.UserInterface;
 
 namespace BelneLia.BatchPlus.ResourceDialogs
 {

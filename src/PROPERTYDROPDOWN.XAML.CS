@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
-using Infragistics.Windows.Helpers;
 using System.Windows.Input;
 using BelneLia.BatchPlus.ErrorReporter;
 using System.Data;

@@ -1,9 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using BelneLia.BatchPlus.ApplicationABPD;
-using BelneLia.BatchPlus.Utility;
-using BelneLia.BatchPlus.ErrorReporter;
 using System.Reflection;
 
 namespace BelneLia.BatchPlus.ResourceDialogs

@@ -10,7 +10,6 @@ using System.Windows.Controls;
 
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.ErrorReporter;
-using BelneLia.BatchPlus.ApplicationABPD.UserControls;
 using BelneLia.BatchPlus.Operations.Configuration;
 
 namespace BelneLia.BatchPlus.ResourceDialogs {

@@ -12,7 +12,6 @@ namespace BelneLia.BatchPlus.ResourceDialogs
     using System.ComponentModel;
     using BelneLia.BatchPlus.ApplicationABPD;
     using BelneLia.BatchPlus.Types;
-    using BelneLia.BatchPlus.DataAccessLayer;
     using BelneLia.BatchPlus.Operations.Configuration;
 
     /// <summary>

@@ -9,18 +9,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs
     using System.Windows.Media;
     
     using BelneLia.BatchPlus.ApplicationABPD;
-    using BelneLia.BatchPlus.Base;
-    using BelneLia.BatchPlus.ChartTypeManager;
-    using BelneLia.BatchPlus.Dialogs;
-    using BelneLia.BatchPlus.DatabaseSharedTypes;
-    using BelneLia.BatchPlus.MediaResources;
-    using BelneLia.BatchPlus.MenuHandler;
-    using BelneLia.BatchPlus.RegisterWindow;
     using BelneLia.BatchPlus.Utility;
     using Infragistics.Windows.DataPresenter;
     using Infragistics.Windows.DataPresenter.Events;
     using Infragistics.Windows.Editors;
-    using Infragistics.Windows.Editors.Events;
 
     public class CategoryTreeViewItem : TreeViewItem
     {

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using Infragistics.Windows.Editors;
 using BelneLia.BatchPlus.ErrorReporter;
 
 namespace BelneLia.BatchPlus.ResourceDialogs

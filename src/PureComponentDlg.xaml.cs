@@ -22,7 +22,6 @@ namespace BelneLia.BatchPlus.ResourceDialogs
     using ABPDTypes = BelneLia.BatchPlus.Types;
     using BelneLia.BatchPlus.ApplicationABPD;
     using BelneLia.BatchPlus.Operations.DynamicListManager;
-    using BelneLia.BatchPlus.DataAccessLayer;
     using BelneLia.BatchPlus.Operations.Configuration;
     using BelneLia.BatchPlus.ErrorReporter;
     using BelneLia.BatchPlus.Utility;

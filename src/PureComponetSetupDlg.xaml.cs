@@ -1,4 +1,3 @@
-using BelneLia.ABPDCodeCoverage;
 using BelneLia.BatchPlus.ErrorReporter;
 using Microsoft.Win32;
 using System;
@@ -9,7 +8,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using Infragistics.Windows.DataPresenter;
 
 namespace BelneLia.BatchPlus.ResourceDialogs
 {

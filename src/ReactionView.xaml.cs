@@ -10,11 +10,8 @@ using System.Data;
 
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Editors;
-using Infragistics.Windows.Themes;
-using Infragistics.Windows.Controls;
 
 using BelneLia.BatchPlus.ApplicationABPD;
-using BelneLia.BatchPlus.Configurator;
 using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.Operations.Configuration;
 using BelneLia.BatchPlus.Types;

@@ -3,7 +3,6 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using DataAccessLayer;
 using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.ApplicationALTAVAN;
 using BelneLia.BatchPlus.Operations.Configuration;

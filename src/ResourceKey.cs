@@ -1,4 +1,3 @@
-using BelneLia.Core;
 using BelneLia.BatchPlus.Operations.Configuration;
 using System.Reflection;
 using System.Collections.Generic;
@@ -204,7 +203,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
         /// <summary>
         /// Takes an array so a resource format with several placeholders can be filled in one call.
         /// </summary>
-        public static string GetFormattedString(string resourceKey, object[] parameterrArray)
+        public static string GetFormattedString(string resourceKey, params object[] parameterrArray)
         {
             return cultureHelper.GetFormattedString(resourceKey, parameterrArray);
         }

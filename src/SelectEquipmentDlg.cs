@@ -19,8 +19,6 @@ using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.Operations.Configuration;
 using BelneLia.BatchPlus.Operations.DynamicListManager;
 using BelneLia.BatchPlus.Types;
-using BelneLia.BatchPlus.Utility.DialogStatus;
-using BelneLia.BatchPlus.Utility.Help;
 using ABPDUnmanagedInterface;
 using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.Utility;

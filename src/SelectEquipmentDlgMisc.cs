@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using Infragistics.Windows.Editors;
 
 namespace BelneLia.BatchPlus.ResourceDialogs
 {

@@ -8,7 +8,6 @@
  * case-insensitively through FindMaterial. Nothing reaches the manager until OK calls
  * SubmitChange; Cancel discards materials marked New and reverts Delete marks.
  */
-using BelneLia.APED.Controls;
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.Operations.Configuration;

@@ -9,7 +9,6 @@ using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.Types;
 using BelneLia.BatchPlus.ErrorReporter;
 
-using BelneLia.BatchPlus.DataAccessLayer;
 using BelneLia.BatchPlus.Operations.Configuration;
 using System.Globalization;
 

@@ -13,7 +13,6 @@ using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.Operations.Configuration;
 using BelneLia.BatchPlus.Operations.DynamicListManager;
-using BelneLia.BatchPlus.DataAccessLayer;
 using ABPDUnmanagedInterface;
 
 

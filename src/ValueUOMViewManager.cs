@@ -1,5 +1,4 @@
 using BelneLia.BatchPlus.ApplicationALTAVAN;
-using BelneLia.BatchPlus.DataAccessLayer;
 using BelneLia.BatchPlus.Operations.Configuration;
 using BelneLia.BatchPlus.Types;
 using BelneLia.BatchPlus.Utility;

@@ -9,17 +9,9 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using BelneLia.BatchPlus.DataAccessLayer;
 using BelneLia.BatchPlus.ErrorReporter;
 using BelneLia.BatchPlus.Operations.Configuration;
-using BelneLia.BatchPlus.Resources;
 using BelneLia.BatchPlus.Types;
-using BelneLia.BatchPlus.Types.Configuration.FormulaFields;
-using BelneLia.BatchPlus.Types.Configuration.Navigation;
-using BelneLia.BatchPlus.Types.Configuration.Persistent;
-using BelneLia.BatchPlus.Types.Configuration.UDP;
-using BelneLia.BatchPlus.Utility;
-using Infragistics.Windows.DataPresenter;
 using BelneLia.BatchPlus.ApplicationABPD;
 
 #endregion
