@@ -229,7 +229,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             propertyIDNameDictionary.Add(467L, MASS_CELL_NAME); //MassPerCell
 
             // Must match the resource file name 
-            cultureHelper = new CultureHelper(RESOURCENAME, typeof(BelneLia.BatchPlus.ResourceDialogs.PredefinedCellDlg).Assembly);
+            cultureHelper = new CultureHelper(RESOURCENAME, typeof(ResourceKey).Assembly);
         }
 
         /// <summary>
