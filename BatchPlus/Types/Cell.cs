@@ -1,7 +1,9 @@
+using System.Collections.Generic;
+
 namespace BelneLia.BatchPlus.Types
 {
     /// <summary>
-    /// A material that is a predefined cell, a mixture charged per cell.
+    /// A material that is a predefined cell of a cell culture, made of the components of its composition.
     /// </summary>
     public partial class Cell : MaterialBase
     {
@@ -11,6 +13,12 @@ namespace BelneLia.BatchPlus.Types
         public Cell()
         {
             MaterialTypeID = MaterialType.Cell;
+            Composition = new List<Component>();
         }
+
+        /// <summary>
+        /// Gets or sets the components with their amounts and phases.
+        /// </summary>
+        public List<Component> Composition { get; set; }
     }
 }

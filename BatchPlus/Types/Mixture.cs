@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace BelneLia.BatchPlus.Types
 {
     /// <summary>
@@ -11,6 +13,12 @@ namespace BelneLia.BatchPlus.Types
         public Mixture()
         {
             MaterialTypeID = MaterialType.Mixture;
+            Composition = new List<Component>();
         }
+
+        /// <summary>
+        /// Gets or sets the components with their amounts and phases.
+        /// </summary>
+        public List<Component> Composition { get; set; }
     }
 }

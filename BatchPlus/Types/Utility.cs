@@ -12,5 +12,10 @@ namespace BelneLia.BatchPlus.Types
         {
             MaterialTypeID = MaterialType.Utility;
         }
+
+        /// <summary>
+        /// Gets or sets the pure or pseudo component that carries the utility.
+        /// </summary>
+        public MaterialBase Pseudocomponent { get; set; }
     }
 }
