@@ -1,4 +1,5 @@
 using BelneLia.BatchPlus.ApplicationALTAVAN;
+using MaterialManager = BelneLia.BatchPlus.ApplicationABPD.MaterialManager;
 using BelneLia.BatchPlus.Operations.Configuration;
 using BelneLia.BatchPlus.Types;
 using BelneLia.BatchPlus.Utility;
@@ -502,7 +503,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             OperationsTypeManager.GetOperationsTypeManagerSingleton();
             foreach (string uomName in uomNameList)
             {
-                List<string> uomList = DialogHelper.LoadUOMList(location, stepID, uomName);
+                List<string> uomList = DialogHelper.LoadUOMList((ABPDProjectNamesLocations)location, stepID, uomName);
                 foreach (string uom in uomList)
                 {
                     if (this.useLocalizedUOM)
