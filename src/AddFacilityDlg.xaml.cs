@@ -125,7 +125,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             #endregion
             // The culture helper is created here rather than in the constructor. Any use of
             // m_CulHelper before InitializeData runs would hit null.
-            m_CulHelper = new CultureHelper("BelneLia.BatchPlus.ResourceDialogs.Properties.Resources", typeof(AddFacilityDlg).Assembly);
+            m_CulHelper = new CultureHelper("BelneLia.BatchPlus.ResourceDialogs.Properties.Resources", typeof(PureComponentDlg).Assembly);
 
             foreach (KeyValuePair<long, string> facility in m_facilityMap)
             {

@@ -77,5 +77,34 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             this.HasSubmitted = true;
         }
 
+        private void m_btnBrowse_Click(object sender, RoutedEventArgs e)
+        {
+            m_cbEmission.ItemsSource = m_ecdManager.EmissionCtrlDevices.Values;
+            m_cbEmission.SelectedItem = m_currentECD;
+        }
+
+        private void m_btnDetail_Click(object sender, RoutedEventArgs e)
+        {
+            EmissionControlDevice ecd = (m_cbEmission.SelectedItem as EmissionControlDevice) ?? m_currentECD;
+            if (ecd is PercentEmissionDevice)
+            {
+                new PercentEmissionCtrlDeviceDlg(m_prj.Locations, (PercentEmissionDevice)ecd).ShowDialog();
+            }
+            else if (ecd is FlashEmissionDevice)
+            {
+                new FlashEmissionCtrlDeviceDlg((FlashEmissionDevice)ecd, m_prj.Locations).ShowDialog();
+            }
+        }
+
+        private void m_btnDelete_Click(object sender, RoutedEventArgs e)
+        {
+            EmissionControlDevice ecd = (m_cbEmission.SelectedItem as EmissionControlDevice) ?? m_currentECD;
+            if (m_ecdManager.RemoveEmissionCtrlDevice(ecd) && ecd == m_currentECD)
+            {
+                m_currentECD = null;
+            }
+            m_cbEmission.ItemsSource = null;
+        }
+
     }
 }

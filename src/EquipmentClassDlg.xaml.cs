@@ -842,7 +842,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 						//Predefined class can create new property, but can't modify property.
 						if (!string.IsNullOrEmpty(tep.PropertyName))
 						{
-							// Asks whether to rename this property or make a new one. Update moves
+							// Asks whether to rename this property or make a new one. Rename moves
 							// its entries in both dictionaries to the new name while keeping the
 							// object and ID; Create swaps in a new property with a new ID; any
 							// other choice writes the old name back.
@@ -852,7 +852,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
 							if (result.HasValue && result.Value)
 							{
-								if (question == PropertyNameChangedDlg.QuestionType.Update)
+								if (question == PropertyNameChangedDlg.QuestionType.Rename)
 								{
 									m_sdChoices.Remove(tep.PropertyName);
 									m_sdTEProperty.Remove(tep.PropertyName);

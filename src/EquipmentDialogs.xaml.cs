@@ -22,6 +22,7 @@ using BelneLia.BatchPlus.Types ;
 using BelneLia.BatchPlus.Operations.DynamicListManager;
 using BelneLia.BatchPlus.Utility;
 using System.Linq;
+using Cell = Infragistics.Windows.DataPresenter.Cell;
 
 
 namespace BelneLia.BatchPlus.ResourceDialogs

@@ -37,6 +37,7 @@ using Infragistics.Windows;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.Editors;
+using Cell = Infragistics.Windows.DataPresenter.Cell;
 
 
 namespace BelneLia.BatchPlus.ResourceDialogs
@@ -3375,7 +3376,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             while (!HistoryReader.EndOfStream)
             {
                 strLine = HistoryReader.ReadLine();
-                if (strLine.Contains(m_ParentDlg.CulHelper.GetString("EstInputTransMsg")))
+                if (strLine.Contains(m_ParentDlg.CulHelper.GetFormattedString("EstInputTransMsg", string.Empty)))
                 {
                     bFound = true;
                 }

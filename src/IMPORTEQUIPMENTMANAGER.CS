@@ -111,7 +111,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
         private void InitialCatalogDataBank()
         {
-            string sPath = MaterialManager.FindDatabaseDirectory(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)) + "\\" + "CatalogEquip.mdb";
+            string sPath = Path.Combine(MaterialManager.FindDatabaseDirectory(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)), "CatalogEquip.mdb");
             EquipmentManager equipManager = EquipmentManager.GetEquipmentManager(Project.GetProject(DestinationLocations));
             string sLocation = DestinationLocations.FullPathEquipment;
             if (DialogHelper.CopyFile(sPath, sLocation, out tempCatelogEquipmentFilePath))

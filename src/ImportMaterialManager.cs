@@ -210,7 +210,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             GetAtomsOccurence(Mat, (long)PropertyID.OC1, atomsOccurence);
             if (atomsNumber[0] != -1)
             {
-                cod = MaterialManager.CalculateThOD(MaterialManager.CalculateMW(atomsNumber, atomsOccurence), atomsNumber, atomsOccurence);
+                cod = MaterialManager.CalculateCOD(MaterialManager.CalculateMW(atomsNumber, atomsOccurence), atomsNumber, atomsOccurence);
                 if (Mat.Properties.ContainsKey((long)PropertyID.COD))
                 {
                     Mat.Properties[(long)PropertyID.COD].Value = cod.ToString();
@@ -979,7 +979,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
         public const double DEF_COMP_TB = 373.15;       // from EqSolve, used for the components detection
         public const string OXYGEN_DEMAND_UOM = "kg/kg";
         public const string DEFAULT_APED_DATABANK = "APV120.PURE38";
-        private BelneLia.BatchPlus.Operations.Configuration.CultureHelper m_CulHelper = new BelneLia.BatchPlus.Operations.Configuration.CultureHelper("BelneLia.BatchPlus.ResourceDialogs.Properties.Resources", typeof(SelectEquipmentDlg).Assembly);
+        private BelneLia.BatchPlus.Operations.Configuration.CultureHelper m_CulHelper = new BelneLia.BatchPlus.Operations.Configuration.CultureHelper("BelneLia.BatchPlus.ResourceDialogs.Properties.Resources", typeof(ImportMaterialManager).Assembly);
         
         /// <summary>
         /// The registry key sits under the current user, below the path from DialogHelper.

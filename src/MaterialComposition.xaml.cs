@@ -14,6 +14,7 @@ using System.Collections.ObjectModel;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
+using Cell = Infragistics.Windows.DataPresenter.Cell;
 
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.ErrorReporter;
@@ -1029,7 +1030,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             // rowIndx is 3 and the component is stored under key 2.
             int rowIndx = m_dtCompositionSrc.Rows.Count + 1;
             m_dcInitRowPureComp[rowIndx - 1] = comp.Material;
-            m_dtCompositionSrc.Rows.Add(new object[4] { comp.Material.Name, comp.Amount, comp.UOM, comp.Phase });
+            m_dtCompositionSrc.Rows.Add(new object[4] { comp.Material.Name, comp.Amount, comp.UOM, m_CultureHelper.GetString(comp.Phase + "Phase", comp.Phase) });
             // The record for the new row may not exist yet; in that case the Tag is set later from
             // m_dcInitRowPureComp in dgvComposition_InitializeRecord.
             if (dgvComposition.Records.Count > rowIndx - 1)

@@ -47,7 +47,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
         private void InitializeControl()
         {
             this.abpdcc.LogMethodCall(MethodBase.GetCurrentMethod());
-            this.m_CulHelper = new CultureHelper("BelneLia.BatchPlus.ResourceDialogs.Properties.Resources", typeof(PropertyDropdown).Assembly);
+            this.m_CulHelper = new CultureHelper("BelneLia.BatchPlus.ResourceDialogs.Properties.Resources", typeof(PureComponentDlg).Assembly);
  
             m_dtDropdown.Columns.Add("Number");
             m_dtDropdown.Columns.Add("Dropdown");

@@ -13,6 +13,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
     using BelneLia.BatchPlus.ApplicationABPD;
     using BelneLia.BatchPlus.Types;
     using BelneLia.BatchPlus.Operations.Configuration;
+    using Component = BelneLia.BatchPlus.Types.Component;
+    using Utility = BelneLia.BatchPlus.Utility;
 
     /// <summary>
     /// Cell Edit dialog

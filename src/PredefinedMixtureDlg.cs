@@ -65,6 +65,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             InitializeComponent();
 
             this.Closing += new System.ComponentModel.CancelEventHandler(Form_Closing);
+            this.Closed += new EventHandler(Form_Closed);
 
             ResourceDialogs.DialogHelper.SetExceptionHandler();
         }
@@ -1682,9 +1683,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             bool isSolid = false;
             foreach (Component item in EditingComponent.Composition)
             {
-                // The phase is compared against the localized solid-phase string, so the
-                // comparison depends on the current culture's resource text.
-                if (item.Phase == m_CulHelper.GetString("SolidPhase"))
+                // GetCompositions gives the phase as "Gas", "Liquid" or "Solid".
+                if (item.Phase == "Solid")
                 {
                     isSolid = true;
                 }

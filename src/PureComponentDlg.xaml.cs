@@ -24,6 +24,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
     using BelneLia.BatchPlus.Operations.DynamicListManager;
     using BelneLia.BatchPlus.Operations.Configuration;
     using BelneLia.BatchPlus.ErrorReporter;
+    using ErrorReporter = BelneLia.BatchPlus.ErrorReporter;
     using BelneLia.BatchPlus.Utility;
 
     using Microsoft.Win32;
@@ -32,7 +33,6 @@ namespace BelneLia.BatchPlus.ResourceDialogs
     using Infragistics.Windows.DataPresenter;
     using Infragistics.Windows.DataPresenter.Events;
 
-    public delegate void HasPureComponentBeenUsed(long materialID, out bool bCanBeDeleted);
 
     /// <summary>
     /// Interaction logic for PureComponentDlg.xaml
@@ -4926,7 +4926,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 {
                     this.m_lstCommentRows.Remove(this.m_nActiveRow);
                     this.dgvPureComp.Records[this.m_nActiveRow].Tag = string.Empty;
-                    if ((((this.dgvPureComp.Records[this.m_nActiveRow] as DataRecord).Cells[0]).ToString()).Contains(" *"))
+                    if ((((this.dgvPureComp.Records[this.m_nActiveRow] as DataRecord).Cells[0]).Value.ToString()).Contains(" *"))
                     {
                         string tempstr = ((this.dgvPureComp.Records[this.m_nActiveRow] as DataRecord).Cells[0].Value).ToString();
                         (this.dgvPureComp.Records[this.m_nActiveRow] as DataRecord).Cells[0].Value = tempstr.Replace(" *", "");

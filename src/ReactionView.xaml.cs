@@ -10,6 +10,7 @@ using System.Data;
 
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Editors;
+using Cell = Infragistics.Windows.DataPresenter.Cell;
 
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.ErrorReporter;

@@ -94,7 +94,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             {
                 // A null culture helper falls back to this assembly's resources, so the default
                 // error keys always resolve.
-                this.m_CulHelper = new CultureHelper("BelneLia.BatchPlus.ResourceDialogs.Properties.Resources", typeof(RenameEquipmentDlg).Assembly);
+                this.m_CulHelper = new CultureHelper("BelneLia.BatchPlus.ResourceDialogs.Properties.Resources", typeof(PureComponentDlg).Assembly);
             }
 
             // IsCancel lets Esc close the dialog without a result; IsDefault lets Enter run the OK

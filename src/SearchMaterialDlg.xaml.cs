@@ -13,6 +13,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Cell = Infragistics.Windows.DataPresenter.Cell;
 
 namespace BelneLia.BatchPlus.ResourceDialogs
 {
@@ -102,13 +103,6 @@ namespace BelneLia.BatchPlus.ResourceDialogs
         }
 
         #region ImporMaterial event
-        /// <summary>
-        /// Event handler.
-        /// </summary>
-        /// <param name="reassignMaterial"></param>
-        /// <param name="LocalMdb"></param>
-        /// <param name="newMaterials"></param>
-        public delegate void ImportMaterialHandler(out List<MaterialBase> reassignMaterial, MaterialDataBank LocalMdb, MaterialBase[] newMaterials);
         /// <summary>
         /// ImportMaterial event, gets fired when user double click on datagrid to confirm import operation.
         /// </summary>
@@ -450,7 +444,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                         kvp.Value.Properties[903L].Value,
                         kvp.Value.Properties[3L].Value,
                         kvp.Value.Properties[1L].Value,
-                        kvp.Value.Properties[906L].Value,
+                        kvp.Value.Properties[35L].Value,
                         kvp.Value.Properties[916L].Value,
                         kvp.Value.Properties[915L].Value);
 

@@ -31,11 +31,11 @@ namespace ABPDUnmanagedInterface
         /// <summary>
         /// Gets the major version number of the program, which names its settings folders.
         /// </summary>
-        /// <returns>The major version, e.g. "12".</returns>
-        public static string GetVersionNumber()
+        /// <returns>The major version, e.g. 12.</returns>
+        public static int GetVersionNumber()
         {
             Assembly program = Assembly.GetEntryAssembly() ?? typeof(ABPDUnmanagedAccessManager).Assembly;
-            return program.GetName().Version.Major.ToString();
+            return program.GetName().Version.Major;
         }
 
         /// <summary>

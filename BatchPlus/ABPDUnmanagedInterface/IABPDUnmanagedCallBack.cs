@@ -4,7 +4,7 @@ namespace ABPDUnmanagedInterface
     /// The services of the host program that the dialogs call back into. The host hands an object
     /// of this kind to ABPDUnmanagedAccessManager.ABPDUnmanagedCallBack; without a host it is null.
     /// </summary>
-    public interface IABPDUnmanagedCallBack
+    public partial interface IABPDUnmanagedCallBack
     {
         /// <summary>
         /// Tells the host that the project was changed, so it marks the project modified.

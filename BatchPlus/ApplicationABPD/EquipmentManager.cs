@@ -65,6 +65,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
         {
             get
             {
+                EnsurePlantsLoaded();
                 return m_sdPlants;
             }
         }
@@ -76,6 +77,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
         {
             get
             {
+                EnsureClassesLoaded();
                 return m_sdTypeEquipmentProperties;
             }
         }

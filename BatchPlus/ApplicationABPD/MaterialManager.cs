@@ -33,7 +33,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
         private readonly SortedDictionary<long, MaterialBase> m_sdMaterials = new SortedDictionary<long, MaterialBase>();
 
         /// <summary>The kinds of material property, by property id.</summary>
-        private readonly SortedDictionary<long, TypeMaterialProperty> m_sdTypeMaterialProperties = new SortedDictionary<long, TypeMaterialProperty>();
+        private readonly SortedDictionary<long, TypeMaterialProperty> m_sdTypeMaterialProperties = new SortedDictionary<long, TypeMaterialProperty>(MaterialPropertyCatalog.Properties);
 
         /// <summary>
         /// Creates the material manager of a project and loads its materials.
@@ -122,6 +122,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
                 property.PropertyStatus = PersistenceStatus.Original;
                 material.Properties[lPropertyID] = property;
             }
+            LoadCompositionsAndSizeDistributions(m_sdMaterials.Values);
         }
 
         /// <summary>
@@ -133,6 +134,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
         {
             DataTable tblMaterial = GetMaterialTable();
             DataTable tblProperty = GetMaterialPropertyTable();
+            UpdateCompositionsAndSizeDistributions();
             List<long> lstDeleted = new List<long>();
             foreach (MaterialBase material in m_sdMaterials.Values)
             {
@@ -170,12 +172,13 @@ namespace BelneLia.BatchPlus.ApplicationABPD
             {
                 m_sdMaterials.Remove(lMaterialID);
             }
+            WriteAllEstimateData(lstDeleted);
             m_project.MaterialStore.Submit();
         }
 
         /// <summary>
-        /// Checks a value entered for a material property: it must be a number, and a temperature
-        /// may not be below absolute zero.
+        /// Checks a value entered for a material property: it must be a number in the range the
+        /// property catalog gives, and a temperature may not be below absolute zero.
         /// </summary>
         /// <param name="nMaterialTypeID">The kind of the material.</param>
         /// <param name="lPropertyID">The property.</param>
@@ -194,6 +197,11 @@ namespace BelneLia.BatchPlus.ApplicationABPD
             if (!double.TryParse(strValue, NumberStyles.Float, CultureInfo.CurrentCulture, out dValue))
             {
                 strMessage = "\"" + strValue + "\" is not a number.";
+                return false;
+            }
+            TypeMaterialProperty propertyType;
+            if (m_sdTypeMaterialProperties.TryGetValue(lPropertyID, out propertyType) && !propertyType.IsInRange(dValue, strUOM, out strMessage))
+            {
                 return false;
             }
             DataAccessLayer.InternalList list;

@@ -6,9 +6,9 @@ namespace BelneLia.BatchPlus.Types
     public partial class Component
     {
         /// <summary>
-        /// Gets or sets the material.
+        /// Gets or sets the material, a pure component.
         /// </summary>
-        public MaterialBase Material { get; set; }
+        public PureComponent Material { get; set; }
 
         /// <summary>
         /// Gets or sets the amount as entered.

@@ -1,0 +1,9 @@
+namespace BelneLia.BatchPlus.Types
+{
+    /// <summary>
+    /// A building that equipment units are placed in.
+    /// </summary>
+    public class Building : EquipmentLocation
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelneLia.BatchPlus.Types
+{
+    /// <summary>
+    /// A factory that equipment units belong to.
+    /// </summary>
+    public class Factory : EquipmentLocation
+    {
+    }
+}
