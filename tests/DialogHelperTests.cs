@@ -33,7 +33,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
 
             Assert.Equal("kg/hr", DialogHelper.LoadPreferUOM("Flow Rate", locations.Path, locations.FileName));
             DefaultValuesManager.GetDefaultValuesManager(locations).SetDefaultUOM(TypeUnitOfMeasure.Temperature, "F");
-            Assert.Equal("F", DialogHelper.LoadPreferUOM("Temperature", locations.Path, locations.FileName + ".mat"));
+            Assert.Equal("F", DialogHelper.LoadPreferUOM("Temperature", locations.Path, locations.FileName + ".bpj"));
         }
 
         [Fact]

@@ -127,7 +127,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
             Assert.True(File.Exists(Path.Combine(locations.Path, "Other Site.ewc")));
 
             LocalProjectEquipmentDataBank bank = Assert.IsType<LocalProjectEquipmentDataBank>(Assert.Single(sdBanks.Values));
-            Assert.Equal("Project Other Site.equ : Line 2 <" + locOther.FullPathEquipment + ">", bank.Name);
+            Assert.Equal("Project Other Site.bpj : Line 2 <" + locOther.FullPathEquipment + ">", bank.Name);
             Assert.True(bank.IsEquivalent(locOther.FullPathEquipment.ToUpperInvariant(), 1));
             Assert.False(bank.NeedRename());
             Equipment unit = Assert.Single(bank.LoadAllEquipments().Values);

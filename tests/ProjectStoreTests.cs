@@ -28,7 +28,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
         {
             ABPDProjectNamesLocations locations = NewProject();
             Project project = Project.GetProject(locations);
-            Assert.Same(project, Project.GetProject(new ABPDProjectNamesLocations(locations.Path, "Plant A.mat")));
+            Assert.Same(project, Project.GetProject(new ABPDProjectNamesLocations(locations.Path, "Plant A.bpj")));
             Assert.Empty(project.MaterialManager.Materials);
 
             PureComponent water = new PureComponent();

@@ -47,9 +47,12 @@ namespace BelneLia.BatchPlus.ApplicationABPD
             : base(locations)
         {
             m_locations = locations;
+            // Stores that share one file share one store object, so that one store's submit
+            // doesn't write over the others' tables.
             m_storeProject = new ProjectStore(locations.FullPathProject);
-            m_storeMaterial = new ProjectStore(locations.FullPathMaterial);
-            m_storeEquipment = new ProjectStore(locations.FullPathEquipment);
+            m_storeMaterial = locations.FullPathMaterial == m_storeProject.FullPath ? m_storeProject : new ProjectStore(locations.FullPathMaterial);
+            m_storeEquipment = locations.FullPathEquipment == m_storeProject.FullPath ? m_storeProject
+                : locations.FullPathEquipment == m_storeMaterial.FullPath ? m_storeMaterial : new ProjectStore(locations.FullPathEquipment);
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ using BelneLia.BatchPlus.Operations.Configuration;
 namespace BelneLia.BatchPlus.ApplicationABPD
 {
     /// <summary>
-    /// The user's own equipment databanks: equipment store files (".equ") kept in the user's
+    /// The user's own equipment databanks: equipment store files (".bpj") kept in the user's
     /// databank folder, each listed as a databank under its file name.
     /// </summary>
     public class UserEquipmentDataManager

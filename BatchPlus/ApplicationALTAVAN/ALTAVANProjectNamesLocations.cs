@@ -5,13 +5,13 @@ namespace BelneLia.BatchPlus.ApplicationALTAVAN
 {
     /// <summary>
     /// A project's folder and the names and full paths of its stores. A project named "P" in
-    /// folder "F" keeps its project store in "F/P.bpp"; the working copy of another project's
+    /// folder "F" keeps its project store in "F/P.bpj"; the working copy of another project's
     /// stores, opened for import, carries the working-copy extensions.
     /// </summary>
     public class ALTAVANProjectNamesLocations
     {
         /// <summary>Extension of the project store.</summary>
-        public const string ProjectExtension = ".bpp";
+        public const string ProjectExtension = ".bpj";
 
         /// <summary>File name of the internal lists and their display texts, beside the program.</summary>
         public const string LanguageDatabaseFileName = "InternalLists.xml";

@@ -5,19 +5,20 @@ namespace BelneLia.BatchPlus.Operations.Configuration
 {
     /// <summary>
     /// The locations of a project with its material and equipment stores. A project named "P"
-    /// keeps its materials in "P.mat" and its equipment in "P.equ"; a working copy of another
-    /// project's stores, opened for import, uses "P.mwc" and "P.ewc".
+    /// keeps its materials and its equipment in its project file "P.bpj", as the import dialogs
+    /// expect when they copy a chosen project file; a working copy of another project's file,
+    /// opened for import, is "P.mwc" for its materials and "P.ewc" for its equipment.
     /// </summary>
     public class ABPDProjectNamesLocations : ALTAVANProjectNamesLocations
     {
         /// <summary>Extension of the material store.</summary>
-        public const string MaterialExtension = ".mat";
+        public const string MaterialExtension = ProjectExtension;
 
         /// <summary>Extension of the working copy of a material store.</summary>
         public const string MaterialWorkingCopyExtension = ".mwc";
 
         /// <summary>Extension of the equipment store.</summary>
-        public const string EquipmentExtension = ".equ";
+        public const string EquipmentExtension = ProjectExtension;
 
         /// <summary>Extension of the working copy of an equipment store.</summary>
         public const string EquipmentWorkingCopyExtension = ".ewc";
