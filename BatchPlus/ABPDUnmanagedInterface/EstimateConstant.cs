@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BelneLia.BatchPlus.ApplicationABPD;
 
 namespace ABPDUnmanagedInterface
 {
@@ -9,45 +10,6 @@ namespace ABPDUnmanagedInterface
     /// </summary>
     public static class EstimateConstant
     {
-        /// <summary>
-        /// Element symbols by atomic number (1 to 107).
-        /// </summary>
-        private static readonly string[] m_strSymbols =
-        {
-            "",
-            "H", "He", "Li", "Be", "B", "C", "N", "O", "F", "Ne",
-            "Na", "Mg", "Al", "Si", "P", "S", "Cl", "Ar", "K", "Ca",
-            "Sc", "Ti", "V", "Cr", "Mn", "Fe", "Co", "Ni", "Cu", "Zn",
-            "Ga", "Ge", "As", "Se", "Br", "Kr", "Rb", "Sr", "Y", "Zr",
-            "Nb", "Mo", "Tc", "Ru", "Rh", "Pd", "Ag", "Cd", "In", "Sn",
-            "Sb", "Te", "I", "Xe", "Cs", "Ba", "La", "Ce", "Pr", "Nd",
-            "Pm", "Sm", "Eu", "Gd", "Tb", "Dy", "Ho", "Er", "Tm", "Yb",
-            "Lu", "Hf", "Ta", "W", "Re", "Os", "Ir", "Pt", "Au", "Hg",
-            "Tl", "Pb", "Bi", "Po", "At", "Rn", "Fr", "Ra", "Ac", "Th",
-            "Pa", "U", "Np", "Pu", "Am", "Cm", "Bk", "Cf", "Es", "Fm",
-            "Md", "No", "Lr", "Rf", "Db", "Sg", "Bh",
-        };
-
-        /// <summary>
-        /// Standard atomic weights by atomic number, g/mol (IUPAC, abridged; the mass number of
-        /// the longest-lived isotope for elements without a standard weight).
-        /// </summary>
-        private static readonly double[] m_dWeights =
-        {
-            0.0,
-            1.008, 4.0026, 6.94, 9.0122, 10.81, 12.011, 14.007, 15.999, 18.998, 20.180,
-            22.990, 24.305, 26.982, 28.085, 30.974, 32.06, 35.45, 39.95, 39.098, 40.078,
-            44.956, 47.867, 50.942, 51.996, 54.938, 55.845, 58.933, 58.693, 63.546, 65.38,
-            69.723, 72.630, 74.922, 78.971, 79.904, 83.798, 85.468, 87.62, 88.906, 91.224,
-            92.906, 95.95, 98.0, 101.07, 102.91, 106.42, 107.87, 112.41, 114.82, 118.71,
-            121.76, 127.60, 126.90, 131.29, 132.91, 137.33, 138.91, 140.12, 140.91, 144.24,
-            145.0, 150.36, 151.96, 157.25, 158.93, 162.50, 164.93, 167.26, 168.93, 173.05,
-            174.97, 178.49, 180.95, 183.84, 186.21, 190.23, 192.22, 195.08, 196.97, 200.59,
-            204.38, 207.2, 208.98, 209.0, 210.0, 222.0, 223.0, 226.0, 227.0, 232.04,
-            231.04, 238.03, 237.0, 244.0, 243.0, 247.0, 247.0, 251.0, 252.0, 257.0,
-            258.0, 259.0, 262.0, 267.0, 268.0, 269.0, 270.0,
-        };
-
         /// <summary>
         /// The atoms the general structure takes, with their valences.
         /// </summary>
@@ -59,7 +21,7 @@ namespace ABPDUnmanagedInterface
         });
 
         /// <summary>
-        /// The elements 1 to 107 in formula (Hill) order: carbon, hydrogen, then the others
+        /// The elements of the program's table in formula (Hill) order: carbon, hydrogen, then the others
         /// alphabetically.
         /// </summary>
         public static readonly PPAtoms[] PPATOMLIST2 = CreateFormulaAtomList();
@@ -117,10 +79,25 @@ namespace ABPDUnmanagedInterface
             PPAtoms[] atoms = new PPAtoms[aAtoms.GetLength(0)];
             for (int i = 0; i < atoms.Length; i++)
             {
-                int nNumber = Array.IndexOf(m_strSymbols, (string)aAtoms[i, 0]);
-                atoms[i] = new PPAtoms(m_strSymbols[nNumber], nNumber, m_dWeights[nNumber], (int)aAtoms[i, 1]);
+                PeriodicElementData element = FindElement((string)aAtoms[i, 0]);
+                atoms[i] = new PPAtoms(element.strSymbol, element.nAtomicNum, element.dAtomicWeight, (int)aAtoms[i, 1]);
             }
             return atoms;
+        }
+
+        /// <summary>
+        /// Finds the element of a symbol in the program's table of the elements.
+        /// </summary>
+        private static PeriodicElementData FindElement(string strSymbol)
+        {
+            foreach (PeriodicElementData element in PeriodicElementData.Elements.Values)
+            {
+                if (element.strSymbol == strSymbol)
+                {
+                    return element;
+                }
+            }
+            throw new ArgumentException("Unknown element " + strSymbol);
         }
 
         /// <summary>
@@ -129,8 +106,9 @@ namespace ABPDUnmanagedInterface
         private static PPAtoms[] CreateFormulaAtomList()
         {
             List<PPAtoms> lstAtoms = new List<PPAtoms>();
-            for (int nNumber = 1; nNumber < m_strSymbols.Length; nNumber++)
+            foreach (PeriodicElementData element in PeriodicElementData.Elements.Values)
             {
+                int nNumber = element.nAtomicNum;
                 int nValence = 0;
                 foreach (PPAtoms atom in PPATOMLIST)
                 {
@@ -139,7 +117,7 @@ namespace ABPDUnmanagedInterface
                         nValence = atom.Valence;
                     }
                 }
-                lstAtoms.Add(new PPAtoms(m_strSymbols[nNumber], nNumber, m_dWeights[nNumber], nValence));
+                lstAtoms.Add(new PPAtoms(element.strSymbol, nNumber, element.dAtomicWeight, nValence));
             }
             lstAtoms.Sort(delegate(PPAtoms a, PPAtoms b)
             {

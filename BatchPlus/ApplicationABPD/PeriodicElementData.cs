@@ -67,6 +67,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
                 { 50, "Sn", 118.710 }, { 51, "Sb", 121.760 }, { 52, "Te", 127.60 }, { 53, "I", 126.90447 },
                 { 54, "Xe", 131.293 }, { 55, "Cs", 132.90545196 }, { 56, "Ba", 137.327 }, { 74, "W", 183.84 },
                 { 78, "Pt", 195.084 }, { 79, "Au", 196.966569 }, { 80, "Hg", 200.592 }, { 82, "Pb", 207.2 },
+                { 83, "Bi", 208.98040 },
             };
             SortedDictionary<int, PeriodicElementData> sdElements = new SortedDictionary<int, PeriodicElementData>();
             for (int i = 0; i < aElements.GetLength(0); i++)
