@@ -147,14 +147,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
                     {
                         continue;
                     }
-                    MaterialProperty property = new MaterialProperty();
-                    property.Value = row["Value"] as string;
-                    property.UOM = row["UOM"] as string;
-                    property.Comment = row["Comment"] as string;
-                    TypeMaterialProperty propertyType;
-                    m_sdTypeMaterialProperties.TryGetValue(lPropertyID, out propertyType);
-                    property.PropertyType = propertyType;
-                    property.PropertyStatus = PersistenceStatus.Original;
+                    MaterialProperty property = ReadProperty(row, lPropertyID);
                     material.Properties[lPropertyID] = property;
                 }
             }

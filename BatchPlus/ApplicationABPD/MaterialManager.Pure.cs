@@ -479,14 +479,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
                     continue;
                 }
                 long lPropertyID = Convert.ToInt64(row["PropertyID"]);
-                MaterialProperty property = new MaterialProperty();
-                property.Value = row["Value"] as string;
-                property.UOM = row["UOM"] as string;
-                property.Comment = row["Comment"] as string;
-                TypeMaterialProperty propertyType;
-                m_sdTypeMaterialProperties.TryGetValue(lPropertyID, out propertyType);
-                property.PropertyType = propertyType;
-                property.PropertyStatus = PersistenceStatus.Original;
+                MaterialProperty property = ReadProperty(row, lPropertyID);
                 m_sdMaterials[lMaterialID].Properties[lPropertyID] = property;
             }
         }

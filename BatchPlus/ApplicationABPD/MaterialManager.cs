@@ -112,17 +112,29 @@ namespace BelneLia.BatchPlus.ApplicationABPD
                     continue;
                 }
                 long lPropertyID = Convert.ToInt64(row["PropertyID"]);
-                MaterialProperty property = new MaterialProperty();
-                property.Value = row["Value"] as string;
-                property.UOM = row["UOM"] as string;
-                property.Comment = row["Comment"] as string;
-                TypeMaterialProperty propertyType;
-                m_sdTypeMaterialProperties.TryGetValue(lPropertyID, out propertyType);
-                property.PropertyType = propertyType;
-                property.PropertyStatus = PersistenceStatus.Original;
+                MaterialProperty property = ReadProperty(row, lPropertyID);
                 material.Properties[lPropertyID] = property;
             }
             LoadCompositionsAndSizeDistributions(m_sdMaterials.Values);
+        }
+
+        /// <summary>
+        /// Makes a material property as a row of the property table stores it.
+        /// </summary>
+        /// <param name="row">The row.</param>
+        /// <param name="lPropertyID">The property of the row.</param>
+        /// <returns>The property, as stored.</returns>
+        private MaterialProperty ReadProperty(DataRow row, long lPropertyID)
+        {
+            MaterialProperty property = new MaterialProperty();
+            property.Value = row["Value"] as string;
+            property.UOM = row["UOM"] as string;
+            property.Comment = row["Comment"] as string;
+            TypeMaterialProperty propertyType;
+            m_sdTypeMaterialProperties.TryGetValue(lPropertyID, out propertyType);
+            property.PropertyType = propertyType;
+            property.PropertyStatus = PersistenceStatus.Original;
+            return property;
         }
 
         /// <summary>
