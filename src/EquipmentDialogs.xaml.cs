@@ -93,8 +93,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
 		private string m_ColNameEqPropertyName = "PropertyName";
 		/// <summary>
-		/// The grid field layout in the XAML names these columns literally, so the resource lookup
-		/// in InitializeColumnName leaves this one alone.
+		/// The grid field layout in the XAML names these columns as the resources do; the resource
+		/// lookup in InitializeColumnName leaves ValidationID alone.
 		/// </summary>
 		private string m_ColNameEqValue = "Value"; // do not modify
 		private string m_ColNameEqUOM = "UOM"; // do not modify
@@ -221,9 +221,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
         }
 
 		/// <summary>
-		/// Replaces the default column captions with localized resource strings when they exist.
-		/// The Value, UOM and ValidationID names keep their defaults because the grid layout binds
-		/// them by those fixed names.
+		/// Replaces the default column names with localized resource strings when they exist; the
+		/// grid fields in the XAML carry those resource names. ValidationID keeps its default.
 		/// </summary>
 		private void InitializeColumnName()
 		{

@@ -37,6 +37,19 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
         }
 
         [Fact]
+        public void EveryUnitTypeOfAnEquipmentPropertyHasUnitsAndAPreferredOne()
+        {
+            ABPDProjectNamesLocations locations = NewProject();
+            DefaultValuesManager defaults = DefaultValuesManager.GetDefaultValuesManager(locations);
+            foreach (KeyValuePair<string, string> unitType in EquipmentClassDlgEtc.UOM)
+            {
+                List<string> lstUnits = DialogHelper.LoadUOMList(locations, 0, unitType.Key);
+                Assert.True(lstUnits.Count >= 2, unitType.Key);
+                Assert.Contains(DialogHelper.LoadPreferUOM(unitType.Key, defaults), lstUnits);
+            }
+        }
+
+        [Fact]
         public void NewMaterialIdIsFreeInTheProject()
         {
             MaterialManager manager = Project.GetProject(NewProject()).MaterialManager;

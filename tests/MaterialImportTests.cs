@@ -156,10 +156,15 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
         }
 
         [Fact]
-        public void RegulatoryCategoriesFollowCasListsPhaseAndElements()
+        public void RegulatoryCategoriesFollowCasOrStructureListsPhaseAndElements()
         {
             List<string> lstCategories = new List<string>();
             MaterialManager.GRetrieveRegulatoryValues(lstCategories, "75-09-2", ImportMaterialManager.Liquid1, new[] { 6, 1, 17, -1, -1, -1, -1, -1, -1, -1 }, RegulatoryDb);
+            Assert.Equal(new[] { "HAP", "Halogenated Organic" }, lstCategories);
+
+            // The import passes the structure (SMILES) where the pure-component dialog passes the CAS number.
+            lstCategories.Clear();
+            MaterialManager.GRetrieveRegulatoryValues(lstCategories, "ClCCl", ImportMaterialManager.Liquid1, new[] { 6, 1, 17, -1, -1, -1, -1, -1, -1, -1 }, RegulatoryDb);
             Assert.Equal(new[] { "HAP", "Halogenated Organic" }, lstCategories);
 
             lstCategories.Clear();

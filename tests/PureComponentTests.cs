@@ -118,6 +118,11 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
             string strError = string.Empty;
             Assert.False(manager.ValidateMaterialPropertyValue(manager.TypeMaterialProperties[1], "-5", string.Empty, ref strError));
             Assert.True(manager.ValidateMaterialPropertyValue(manager.TypeMaterialProperties[3], "C2H6O", string.Empty, ref strError));
+            // A row without a unit takes the unit of the row above: a high temperature in C is
+            // converted, a coefficient is no temperature.
+            Assert.True(manager.ValidateMaterialPropertyValue(manager.TypeMaterialProperties[213], "-10", "C", ref strError));
+            Assert.False(manager.ValidateMaterialPropertyValue(manager.TypeMaterialProperties[213], "-300", "C", ref strError));
+            Assert.True(manager.ValidateMaterialPropertyValue(manager.TypeMaterialProperties[204], "-5", "K", ref strError));
         }
 
         [Fact]

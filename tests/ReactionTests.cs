@@ -169,6 +169,34 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
             Assert.False(read.AllReactionDataSet.ContainsKey(free.ID));
         }
 
+        [Fact]
+        public void ExponentOfARemovedReactantIsDroppedWithItsElement()
+        {
+            ABPDProjectNamesLocations locations = NewProject();
+            ReactionSetManager manager = Project.GetProject(locations).ReactionSetManager;
+            long lID;
+            manager.GetUniqueID(out lID, ReactionSetManager.IDType.REACTION_DATASET);
+            ReactionDataSet dataSet = new ReactionDataSet(lID) { Name = "Surface", Type = "LHHW" };
+            Reaction reaction = manager.AddNewReaction(dataSet);
+            AddElement(manager, reaction.Reactants, "Hydrogen", 2, 0);
+            AddElement(manager, reaction.Reactants, "Oxygen", 1, 0);
+            foreach (ReactElement element in reaction.Reactants.Values)
+            {
+                reaction.Term1.ReactantExponentDictionary.Add(element.CoefficientID, new DrivingForceExponent(element.CoefficientID) { Exponent = 1, ReactElement = element.Clone() });
+            }
+            manager.InsertReactionDataSet(new[] { dataSet });
+            ReactElement oxygen = new List<ReactElement>(reaction.Reactants.Values).Find(e => e.Component.Name == "Oxygen");
+            reaction.Reactants.Remove(oxygen.CoefficientID);
+            manager.UpdateReactionDataSet(new[] { dataSet });
+
+            Assert.Single(reaction.Term1.ReactantExponentDictionary);
+            Project.CloseProject(locations);
+            ReactionSetManager read = Project.GetProject(locations).ReactionSetManager;
+            read.ReLoadAllReactionDataSet(true);
+            DrivingForceTerm term = read.AllReactionDataSet[lID].GetSortedReactions()[0].Term1;
+            Assert.Equal("Hydrogen", Assert.Single(term.ReactantExponentDictionary.Values).ReactElement.Component.Name);
+        }
+
         /// <summary>
         /// A host program whose process uses one reaction data set.
         /// </summary>

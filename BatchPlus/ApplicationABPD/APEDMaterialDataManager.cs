@@ -95,6 +95,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
             AddProperty(material, (long)PropertyID.ALI, dbCompound.Alias, null);
             AddProperty(material, (long)PropertyID.FOR, dbCompound.Formula, null);
             AddProperty(material, (long)PropertyID.CAS, dbCompound.CasNumber, null);
+            AddProperty(material, (long)PropertyID.SMI, dbCompound.Smiles, null);
             AddProperty(material, (long)PropertyID.NBP, dbCompound.NormalBoilingPoint.ToString(CultureInfo.CurrentCulture), "K");
             AddProperty(material, (long)PropertyID.MPT, dbCompound.MeltingPoint.ToString(CultureInfo.CurrentCulture), "K");
             int i = 0;

@@ -155,13 +155,14 @@ namespace BelneLia.BatchPlus.ApplicationABPD
 
         /// <summary>
         /// Finds the regulatory categories of a substance in a regulatory category store (a
-        /// DataSet file with a Category table). A category that lists member CAS numbers holds
-        /// exactly those substances; any other holds the substances in one of its phases, with
+        /// DataSet file with a Category table), by the substance's CAS number or its SMILES, which
+        /// the category lists both name. A category that lists members holds exactly those
+        /// substances; any other holds the substances in one of its phases, with
         /// carbon when it requires carbon (without when carbon must be absent), with one of its
         /// elements when it names some, and not on its exempt list.
         /// </summary>
         /// <param name="lstCategories">Gets the names of the categories found.</param>
-        /// <param name="strCasNumber">The CAS number of the substance; may be empty.</param>
+        /// <param name="strCasNumber">The CAS number or the SMILES of the substance; may be empty.</param>
         /// <param name="strPhase">The phase: Solid, Liquid1 or Gas.</param>
         /// <param name="anAtomNumber">The atomic numbers of the elements of its formula; -1 for none.</param>
         /// <param name="strDbFile">The full path of the category store.</param>
@@ -180,7 +181,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
             string strCas = (strCasNumber ?? string.Empty).Trim();
             foreach (DataRow row in dsCategories.Tables["Category"].Rows)
             {
-                List<string> lstMembers = SplitList(row["MemberCasNumbers"]);
+                List<string> lstMembers = SplitList(row["MemberKeys"]);
                 bool bIn;
                 if (lstMembers.Count > 0)
                 {
@@ -194,7 +195,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
                     bIn = (lstPhases.Count == 0 || lstPhases.Exists(p => string.Equals(p, strPhase, StringComparison.OrdinalIgnoreCase)))
                         && (string.IsNullOrEmpty(strCarbon) || (bFormulaKnown && lstAtoms.Contains(6) == (strCarbon == "Required")))
                         && (lstElements.Count == 0 || lstElements.Exists(e => lstAtoms.Contains(int.Parse(e, CultureInfo.InvariantCulture))))
-                        && !SplitList(row["ExemptCasNumbers"]).Contains(strCas);
+                        && !SplitList(row["ExemptKeys"]).Contains(strCas);
                 }
                 if (bIn)
                 {

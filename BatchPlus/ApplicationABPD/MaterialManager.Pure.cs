@@ -359,8 +359,8 @@ namespace BelneLia.BatchPlus.ApplicationABPD
 
         /// <summary>
         /// Checks a value entered in a cell of a material property: a number in the range of the
-        /// property in the unit given (a temperature not below absolute zero), or one of the units
-        /// of the property. Text properties take any value.
+        /// property in the unit given (a temperature property not below absolute zero), or one of
+        /// the units of the property. Text properties take any value.
         /// </summary>
         /// <param name="propertyType">The kind of property.</param>
         /// <param name="value">The value entered; empty is valid.</param>
@@ -389,7 +389,8 @@ namespace BelneLia.BatchPlus.ApplicationABPD
             {
                 return false;
             }
-            if (!string.IsNullOrEmpty(strUOM) && InternalListFile.Default.FindUnit(strUOM, out list) != null && list.Name == TypeUnitOfMeasure.Temperature.ToString())
+            if (propertyType.UOMBasis == TypeUnitOfMeasure.Temperature.ToString() && !string.IsNullOrEmpty(strUOM)
+                && InternalListFile.Default.FindUnit(strUOM, out list) != null && list.Name == propertyType.UOMBasis)
             {
                 return Project.ResourceDlgTempValidation(dValue, strUOM, out strMessage);
             }

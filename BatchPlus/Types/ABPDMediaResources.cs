@@ -25,14 +25,16 @@ namespace BelneLia.BatchPlus.Types
         public static readonly SolidColorBrush scbSubHeaderForeground = CreateFrozen(new SolidColorBrush(Color.FromRgb(0x1F, 0x3A, 0x68)));
 
         /// <summary>
-        /// Creates the error glow.
+        /// Creates the error glow: a red shadow without offset, since WPF still draws a drop
+        /// shadow bitmap effect but draws no outer glow one.
         /// </summary>
         private static BitmapEffect CreateErrorEffect()
         {
-            OuterGlowBitmapEffect effect = new OuterGlowBitmapEffect();
-            effect.GlowColor = Colors.Red;
-            effect.GlowSize = 4;
-            effect.Opacity = 0.8;
+            DropShadowBitmapEffect effect = new DropShadowBitmapEffect();
+            effect.Color = Colors.Red;
+            effect.ShadowDepth = 0;
+            effect.Softness = 0.4;
+            effect.Opacity = 0.9;
             effect.Freeze();
             return effect;
         }

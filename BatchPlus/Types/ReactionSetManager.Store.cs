@@ -103,10 +103,11 @@ namespace BelneLia.BatchPlus.Types
                     DrivingForceExponent exponent = new DrivingForceExponent(Convert.ToInt64(row["CoefficientID"]));
                     exponent.Exponent = GetDouble(row, "Exponent");
                     ReactElement element;
-                    if ((bReactant ? reaction.Reactants : reaction.Products).TryGetValue(exponent.CoefficientID, out element))
+                    if (!(bReactant ? reaction.Reactants : reaction.Products).TryGetValue(exponent.CoefficientID, out element))
                     {
-                        exponent.ReactElement = element.Clone();
+                        continue;
                     }
+                    exponent.ReactElement = element.Clone();
                     (bReactant ? term.ReactantExponentDictionary : term.ProductExponentDictionary)[exponent.CoefficientID] = exponent;
                 }
             }
@@ -155,6 +156,14 @@ namespace BelneLia.BatchPlus.Types
                     GetElementTable().Rows.Add(element.CoefficientID, reaction.ReactionID, reaction.Reactants.ContainsKey(element.CoefficientID),
                         element.MaterialID, element.Coefficient, element.Phase, Value(element.KineticExponent), element.SequenceNumber);
                 }
+                foreach (DrivingForceTerm term in reaction.AllTerms())
+                {
+                    if (term != null)
+                    {
+                        KeepExponentsOfElements(term.ReactantExponentDictionary, reaction.Reactants);
+                        KeepExponentsOfElements(term.ProductExponentDictionary, reaction.Products);
+                    }
+                }
                 WriteTerm(reaction.ReactionID, 1, reaction.Term1);
                 WriteTerm(reaction.ReactionID, 2, reaction.Term2);
                 foreach (KeyValuePair<int, DrivingForceTerm> pair in reaction.Adsorption.DrivingForceTerms)
@@ -185,6 +194,29 @@ namespace BelneLia.BatchPlus.Types
             foreach (DrivingForceExponent exponent in term.ProductExponentDictionary.Values)
             {
                 GetExponentTable().Rows.Add(lReactionID, nTermNumber, exponent.CoefficientID, false, Value(exponent.Exponent));
+            }
+        }
+
+        /// <summary>
+        /// Drops the exponents of a term whose element is no longer in the reaction, and points the
+        /// others at a copy of their element as it is now, so the kinetics grids, which list the
+        /// elements in order, find one exponent per row.
+        /// </summary>
+        /// <param name="dicExponents">The exponents of one side of a term, by element id.</param>
+        /// <param name="dicElements">The elements of that side of the reaction.</param>
+        private static void KeepExponentsOfElements(Dictionary<long, DrivingForceExponent> dicExponents, Dictionary<long, ReactElement> dicElements)
+        {
+            foreach (DrivingForceExponent exponent in new List<DrivingForceExponent>(dicExponents.Values))
+            {
+                ReactElement element;
+                if (dicElements.TryGetValue(exponent.CoefficientID, out element))
+                {
+                    exponent.ReactElement = element.Clone();
+                }
+                else
+                {
+                    dicExponents.Remove(exponent.CoefficientID);
+                }
             }
         }
 

@@ -76,5 +76,65 @@ namespace BelneLia.BatchPlus.Types
         Frequency,
         /// <summary>Rate of rotation.</summary>
         RateOfRotation,
+        /// <summary>Angle.</summary>
+        Angle,
+        /// <summary>Money.</summary>
+        Currency,
+        /// <summary>Acceleration.</summary>
+        Acceleration,
+        /// <summary>Air emission flow rate.</summary>
+        AirEmissionFlowRate,
+        /// <summary>Amount and percent.</summary>
+        AmtAndPct,
+        /// <summary>Capacity.</summary>
+        Capacity,
+        /// <summary>Column rate.</summary>
+        ColumnRate,
+        /// <summary>Column volume.</summary>
+        ColumnVolume,
+        /// <summary>Disposal cost.</summary>
+        DisposalCost,
+        /// <summary>Dose size.</summary>
+        DoseSize,
+        /// <summary>Electricity cost.</summary>
+        ElectricityCost,
+        /// <summary>Energy rate.</summary>
+        EnergyRate,
+        /// <summary>Flow resistance.</summary>
+        FlowResistance,
+        /// <summary>Hardness.</summary>
+        Hardness,
+        /// <summary>Inverse length.</summary>
+        InverseLength,
+        /// <summary>Labor cost.</summary>
+        LaborCost,
+        /// <summary>Liquid utility flow rate.</summary>
+        LiquidUtilityFlowRate,
+        /// <summary>Mass enthalpy.</summary>
+        MassEnthalpy,
+        /// <summary>Mass flux rate.</summary>
+        MassFluxRate,
+        /// <summary>Mass heat capacity.</summary>
+        MassHeatCapacity,
+        /// <summary>Micro length.</summary>
+        MicroLength,
+        /// <summary>Operating cost.</summary>
+        OperatingCost,
+        /// <summary>Plan quantity.</summary>
+        PlanQuantity,
+        /// <summary>Scale quantity.</summary>
+        ScaleQuantity,
+        /// <summary>Specific flow resistance.</summary>
+        SpecificFlowResistance,
+        /// <summary>Standard volumetric flow rate.</summary>
+        StandardVolumetricFlowRate,
+        /// <summary>Surface tension.</summary>
+        SurfaceTension,
+        /// <summary>Vapor utility flow rate.</summary>
+        VaporUtilityFlowRate,
+        /// <summary>Volume flux rate.</summary>
+        VolumeFluxRate,
+        /// <summary>Volume per revolution.</summary>
+        VolumePerRevolution,
     }
 }

@@ -44,6 +44,7 @@ namespace PropertyDatabank
                 compound.Alias = row["Alias"] as string;
                 compound.Formula = row["Formula"] as string;
                 compound.CasNumber = row["CasNumber"] as string;
+                compound.Smiles = tblCompound.Columns.Contains("Smiles") ? row["Smiles"] as string : null;
                 compound.MolecularWeight = Convert.ToDouble(row["MolecularWeight"], CultureInfo.InvariantCulture);
                 compound.NormalBoilingPoint = Convert.ToDouble(row["NormalBoilingPoint"], CultureInfo.InvariantCulture);
                 compound.MeltingPoint = Convert.ToDouble(row["MeltingPoint"], CultureInfo.InvariantCulture);

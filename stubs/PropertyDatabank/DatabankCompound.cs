@@ -26,6 +26,9 @@ namespace PropertyDatabank
         /// <summary>Gets or sets the CAS registry number.</summary>
         public string CasNumber { get; set; }
 
+        /// <summary>Gets or sets the structure as a SMILES string.</summary>
+        public string Smiles { get; set; }
+
         /// <summary>Gets or sets the molecular weight, g/mol.</summary>
         public double MolecularWeight { get; set; }
 

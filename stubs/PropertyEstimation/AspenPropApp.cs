@@ -227,19 +227,16 @@ namespace BelneLia.BatchPlus.Types
         }
 
         /// <summary>
-        /// The values the input allows for a component: the molecular weight given, else the one
-        /// of its formula when every atomic number is known; the normal boiling point given, in
+        /// The values the input allows for a component: the molecular weight of its formula when
+        /// every atomic number is known, else the one given; the normal boiling point given, in
         /// kelvin where its unit is a temperature scale.
         /// </summary>
         private static List<EstimatedValue> Estimate(ComponentInput component)
         {
             List<EstimatedValue> lstResults = new List<EstimatedValue>();
 
-            if (!double.IsNaN(component.MolecularWeight))
-            {
-                lstResults.Add(new EstimatedValue("MOLECULAR WEIGHT", "MW", component.MolecularWeight, string.Empty, "USER"));
-            }
-            else if (component.AtomicNumbers.Count > 0 && component.AtomicNumbers.Count == component.AtomCounts.Count)
+            bool bFormulaWeight = false;
+            if (component.AtomicNumbers.Count > 0 && component.AtomicNumbers.Count == component.AtomCounts.Count)
             {
                 double dWeight = 0.0;
                 bool bKnown = true;
@@ -255,7 +252,12 @@ namespace BelneLia.BatchPlus.Types
                 if (bKnown)
                 {
                     lstResults.Add(new EstimatedValue("MOLECULAR WEIGHT", "MW", Math.Round(dWeight, 4), string.Empty, "FORMULA"));
+                    bFormulaWeight = true;
                 }
+            }
+            if (!bFormulaWeight && !double.IsNaN(component.MolecularWeight))
+            {
+                lstResults.Add(new EstimatedValue("MOLECULAR WEIGHT", "MW", component.MolecularWeight, string.Empty, "USER"));
             }
 
             if (!double.IsNaN(component.BoilingPoint))
