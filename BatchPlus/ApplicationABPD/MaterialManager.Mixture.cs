@@ -91,17 +91,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
             {
                 m_sdMaterials[mixture.MaterialID] = mixture;
             }
-            foreach (DataRow row in GetMaterialPropertyTable().Rows)
-            {
-                MaterialBase mixture;
-                if (!dicMixtures.TryGetValue(Convert.ToInt64(row["MaterialID"]), out mixture))
-                {
-                    continue;
-                }
-                long lPropertyID = Convert.ToInt64(row["PropertyID"]);
-                MaterialProperty property = ReadProperty(row, lPropertyID);
-                mixture.Properties[lPropertyID] = property;
-            }
+            ReadProperties(dicMixtures);
             LoadCompositionsAndSizeDistributions(dicMixtures.Values);
         }
 

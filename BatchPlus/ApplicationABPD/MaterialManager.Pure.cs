@@ -457,7 +457,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
         /// </summary>
         private void LoadMaterialsOfType(int nMaterialTypeID)
         {
-            List<long> lstAdded = new List<long>();
+            Dictionary<long, MaterialBase> dicAdded = new Dictionary<long, MaterialBase>();
             foreach (DataRow row in GetMaterialTable().Rows)
             {
                 long lMaterialID = Convert.ToInt64(row["MaterialID"]);
@@ -470,19 +470,9 @@ namespace BelneLia.BatchPlus.ApplicationABPD
                 material.Name = row["Name"].ToString();
                 material.MaterialStatus = PersistenceStatus.Original;
                 m_sdMaterials[lMaterialID] = material;
-                lstAdded.Add(lMaterialID);
+                dicAdded[lMaterialID] = material;
             }
-            foreach (DataRow row in GetMaterialPropertyTable().Rows)
-            {
-                long lMaterialID = Convert.ToInt64(row["MaterialID"]);
-                if (!lstAdded.Contains(lMaterialID))
-                {
-                    continue;
-                }
-                long lPropertyID = Convert.ToInt64(row["PropertyID"]);
-                MaterialProperty property = ReadProperty(row, lPropertyID);
-                m_sdMaterials[lMaterialID].Properties[lPropertyID] = property;
-            }
+            ReadProperties(dicAdded);
         }
 
         /// <summary>

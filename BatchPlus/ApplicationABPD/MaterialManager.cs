@@ -104,18 +104,25 @@ namespace BelneLia.BatchPlus.ApplicationABPD
                 material.MaterialStatus = PersistenceStatus.Original;
                 m_sdMaterials[material.MaterialID] = material;
             }
+            ReadProperties(m_sdMaterials);
+            LoadCompositionsAndSizeDistributions(m_sdMaterials.Values);
+        }
+
+        /// <summary>
+        /// Reads the stored properties of the given materials from the property table.
+        /// </summary>
+        /// <param name="dicMaterials">The materials, by material ID.</param>
+        private void ReadProperties(IDictionary<long, MaterialBase> dicMaterials)
+        {
             foreach (DataRow row in GetMaterialPropertyTable().Rows)
             {
                 MaterialBase material;
-                if (!m_sdMaterials.TryGetValue(Convert.ToInt64(row["MaterialID"]), out material))
+                if (dicMaterials.TryGetValue(Convert.ToInt64(row["MaterialID"]), out material))
                 {
-                    continue;
+                    long lPropertyID = Convert.ToInt64(row["PropertyID"]);
+                    material.Properties[lPropertyID] = ReadProperty(row, lPropertyID);
                 }
-                long lPropertyID = Convert.ToInt64(row["PropertyID"]);
-                MaterialProperty property = ReadProperty(row, lPropertyID);
-                material.Properties[lPropertyID] = property;
             }
-            LoadCompositionsAndSizeDistributions(m_sdMaterials.Values);
         }
 
         /// <summary>
