@@ -82,9 +82,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 		{
 			abpdcc.LogMethodCall(System.Reflection.MethodInfo.GetCurrentMethod());
 			DialogStatus dialogStatus = null;
-			string name = dlg.Name;
-			// Looks the dialog up by its Name, while SetDialogStatus(Window) stores it under the
-			// Title; the two only meet when they are equal.
+			// A window is looked up under its Title, as SetDialogStatus(Window) stores it.
+			string name = (dlg is Window) ? ((Window)dlg).Title : dlg.Name;
 			if (DialogStatusMgr.LoadDialogStatus(ref name, out dialogStatus))
 			{
 				this.InitializeDialogStatus(dlg, dialogStatus);

@@ -1140,9 +1140,12 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 			DialogHelper.SetSelectedItem(m_cbFacility, m_currentEquipmentClone.PlantID);
 			m_tbBachType.Text = te.ProcessType.ToString();
 			Initialize(m_currentEquipmentClone);
-            // From here the clone becomes the plant's live object. Later edits go to it, and a new
-            // clone is taken only when CurrentEq is set again.
+            // From here the clone becomes the plant's live object that the dialog edits, and a
+            // fresh clone is kept for the next Revert.
             m_Plant.Equipments[m_currentEquipmentClone.EquipmentID] = m_currentEquipmentClone;
+			m_currentEq = m_currentEquipmentClone;
+			m_eqNameRule.Equipment = m_currentEq;
+			m_currentEquipmentClone = copyTool.CloneEquipment(m_currentEq);
 			IsModified = false;
 			m_isLoading = false;
 		}

@@ -282,7 +282,6 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
 			// here, we avoid to show "-1" in a cell.
 			if (value.ToString() == "-1"
-				|| value.ToString() == "0"
 				|| value.ToString() == "")
 			{
 				return "";

@@ -619,10 +619,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 }
             }
             string boilTemp = cmbTemperature.Text;
-            // A search needs at least one criterion; a CAS number alone is rejected here even
-            // though it is passed to the search.
+            // A search needs at least one criterion.
             if (string.IsNullOrEmpty(cmbName.Text)
                 && string.IsNullOrEmpty(txtCompCode.Text)
+                && string.IsNullOrEmpty(txtCASNum.Text)
                  && string.IsNullOrEmpty(boilTemp)
                  && (!DialogHelper.IsDouble(txtMWFrom.Text))
                  && (!DialogHelper.IsDouble(txtMWTo.Text))

@@ -1265,7 +1265,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 bool isAdded = true;
                 // replace
 
-                Equipment oldEquip = destPlant.FindEquipment(sourceEquip.EquipmentName);
+                Equipment oldEquip = destPlant.FindEquipment(eq.EquipmentName);
                 if (null != oldEquip)
                 {
                     string title = ResourceKey.GetString("ReplaceEquipment");
@@ -1383,7 +1383,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                         // contain conflict or not.
                         PromptUserDlg dlg = new PromptUserDlg(
                             this, 
-                            PromptUserDlg.BatchPlusDataType.Material,
+                            PromptUserDlg.BatchPlusDataType.Equipment,
                             curEqInSoure.EquipmentName,
                             new PromptUserDlg.IsNameExisted(destPlant.IsNameDuplicated));
                         // Closing the prompt without confirming keeps the existing project item.
