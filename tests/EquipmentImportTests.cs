@@ -140,6 +140,29 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
         }
 
         [Fact]
+        public void ImportedRelatedUnitIsThePlantsCopyAndTheBanksUnitStaysAsItWas()
+        {
+            ABPDProjectNamesLocations locOther;
+            Plant other = NewProjectWithPlant("Other Site", "Line 2", out locOther);
+            Equipment reactor = Import(other, Catalog(locOther), "Glass-Lined Reactor 2000 l", "R-201");
+            reactor.AssociatedEquipment.Add(Import(other, Catalog(locOther), "Storage Tank 10 m3", "T-201"));
+            SubmitAndReopen(locOther);
+            ABPDProjectNamesLocations locations;
+            Plant plant = NewProjectWithPlant("Pilot", "Pilot Plant", out locations);
+            SortedDictionary<string, EquipmentDataBank> sdBanks;
+            ImportEquipmentManager.GetImportEquipmentManagerSingleton(locations).AddProject(locOther.FullPathEquipment, out sdBanks);
+            LocalProjectEquipmentDataBank bank = (LocalProjectEquipmentDataBank)Assert.Single(sdBanks.Values);
+
+            // As SelectEquipmentDlg: the reactor's copy is imported, then its related unit, which the plant lacks.
+            Equipment copy = Import(plant, bank, "R-201", "R-201");
+            plant.ImportEquipment(copy.AssociatedEquipment[0], bank);
+            Equipment tank = plant.FindEquipment("T-201");
+            Assert.Same(tank, plant.FindEquipment("R-201").AssociatedEquipment[0]);
+            Assert.NotSame(bank.Plant.FindEquipment("T-201"), tank);
+            Assert.Equal(PersistenceStatus.PersistenceFree, bank.Plant.FindEquipment("T-201").Status);
+        }
+
+        [Fact]
         public void ImportedUnitsAreSubmittedAndReadBackAndCancelDropsThem()
         {
             ABPDProjectNamesLocations locations;

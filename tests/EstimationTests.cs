@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using ABPDUnmanagedInterface;
 using BelneLia.BatchPlus.ApplicationABPD;
 using BelneLia.BatchPlus.Operations.Configuration;
 using BelneLia.BatchPlus.Types;
@@ -35,6 +36,20 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
             Assert.Equal("Benson Method", lstItems[1].MethodName);
             Assert.Equal("1    -CH3", lstItems[2].Functionname);
             Assert.Equal("2    -CH2-", lstItems[3].Functionname);
+        }
+
+        [Fact]
+        public void FormulaAtomListHoldsTheElementsTheDialogWalks()
+        {
+            // SortFormula, Calculate Bonds and GetAtomNo walk the first 107 entries.
+            SortedSet<int> setNumbers = new SortedSet<int>();
+            for (int i = 0; i < 107; i++)
+            {
+                setNumbers.Add(EstimateConstant.PPATOMLIST2[i].AtomicNumber);
+            }
+            Assert.Equal(107, setNumbers.Count);
+            Assert.Equal(107, setNumbers.Max);
+            Assert.Equal(new[] { "C", "H", "Ac" }, new[] { EstimateConstant.PPATOMLIST2[0].Atom, EstimateConstant.PPATOMLIST2[1].Atom, EstimateConstant.PPATOMLIST2[2].Atom });
         }
 
         [Fact]

@@ -69,9 +69,9 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
         {
             ABPDProjectNamesLocations source = NewProject("Solvents");
             MaterialManager manager = Project.GetProject(source).MaterialManager;
-            AddPure(manager, 101, "ETHANOL", 46.069, 351.44, 159.05, "64-17-5", 6, 2, 1, 6, 8, 1);
-            AddPure(manager, 102, "TOLUENE", 92.141, 383.78, 178.18, "108-88-3", 6, 7, 1, 8);
-            AddPure(manager, 11450, "WATER", 18.015, 373.15, 273.15, "7732-18-5", 1, 2, 8, 1);
+            AddPure(manager, 101, "ETHANOL", 46.069, 351.44, 159.05, "64175", 6, 2, 1, 6, 8, 1);
+            AddPure(manager, 102, "TOLUENE", 92.141, 383.78, 178.18, "108883", 6, 7, 1, 8);
+            AddPure(manager, 11450, "WATER", 18.015, 373.15, 273.15, "7732185", 1, 2, 8, 1);
             manager.UpdateDBData();
             File.Copy(source.FullPathMaterial, destination.Path + "Solvents.mwc");
             return new LocalProjectMaterialDataBank(source, new ABPDProjectNamesLocations(destination.Path, "Solvents.mwc"));
@@ -124,6 +124,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
             Dictionary<long, MaterialBase> dicByWeight = bank.ExecuteSearch(NotSpecified, 40.0, 100.0, NoBound, NoBound, NotSpecified, NotSpecified);
             Assert.Equal(new[] { 101L, 102L }, new SortedSet<long>(dicByWeight.Keys));
 
+            // The search dialog passes the CAS number as typed, with its dashes; the store keeps digits.
             Dictionary<long, MaterialBase> dicByBoiling = bank.ExecuteSearch(NotSpecified, NoBound, NoBound, 360.0, 400.0, "7732-18-5", NotSpecified);
             Assert.Equal(new[] { 11450L }, dicByBoiling.Keys);
         }
@@ -133,9 +134,9 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
         {
             ABPDProjectNamesLocations destination = NewProject("Plant");
             Project project = Project.GetProject(destination);
-            PureComponent local = AddPure(project.MaterialManager, 7, "Toluene", 92.0, 383.0, 178.0, "108-88-3", 6, 7, 1, 8);
+            PureComponent local = AddPure(project.MaterialManager, 7, "Toluene", 92.0, 383.0, 178.0, "108883", 6, 7, 1, 8);
             SetProperty(local, PropertyID.ALI, "TOL", null);
-            AddPure(project.MaterialManager, 101, "Benzene", 78.11, 353.2, 278.7, "71-43-2", 6, 6, 1, 6);
+            AddPure(project.MaterialManager, 101, "Benzene", 78.11, 353.2, 278.7, "71432", 6, 6, 1, 6);
             project.MaterialManager.UpdateDBData();
             LocalProjectMaterialDataBank bank = OpenSourceBank(destination);
             SortedDictionary<long, MaterialBase> sdLoaded = bank.LoadAllMaterials();
@@ -153,6 +154,20 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
             Assert.Equal("Benzene", reread.Materials[101].Name);
             MaterialBase ethanol = Assert.Single(reread.Materials.Values, m => m.Name == "ETHANOL");
             Assert.NotEqual(101L, ethanol.MaterialID);
+        }
+
+        [Fact]
+        public void RenamingAMemberOfAnImportedMixtureLeavesTheOtherProjectsMaterial()
+        {
+            LocalProjectMaterialDataBank bank = OpenSourceBank(NewProject("Plant"));
+            PureComponent ethanol = (PureComponent)bank.LoadAllMaterials()[101];
+            Mixture source = new Mixture { MaterialID = 200, Name = "Wet ethanol" };
+            source.Composition.Add(new Component { Material = ethanol, Amount = "95", UOM = "kg", Phase = "Liquid" });
+
+            // SelectMaterialDlg imports a copy and renames the copy's member whose name clashes.
+            Mixture copy = (Mixture)DeepCopyTool.GetCopyToolSingleton().GetObject(source);
+            copy.Composition[0].Material.Name = "ETHANOL 2";
+            Assert.Equal("ETHANOL", ethanol.Name);
         }
 
         [Fact]

@@ -123,6 +123,14 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
         }
 
         [Fact]
+        public void KineticMessageFillsAPlaceholderWithoutArgumentWithEmptyText()
+        {
+            // The kinetic dialog formats KineticEnterValue ({0} and {1}) with the box's name alone.
+            CultureHelper helper = new CultureHelper("BelneLia.BatchPlus.ResourceDialogs.Properties.Resources", typeof(ResourceKey).Assembly);
+            Assert.Equal("Please enter value for K0, where K(Tr)=K0*EXP(E/R*(1/Tr-1/T))", helper.GetFormattedString("KineticEnterValue", "K0"));
+        }
+
+        [Fact]
         public void RenamedDataSetIsFoundUnderItsNewName()
         {
             ABPDProjectNamesLocations locations = NewProject();

@@ -88,7 +88,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
         /// <param name="dMolWHig">The highest molecular weight.</param>
         /// <param name="dBoilTempLow">The lowest normal boiling point, K.</param>
         /// <param name="dBoilTempHig">The highest normal boiling point, K.</param>
-        /// <param name="strCASNum">The CAS number.</param>
+        /// <param name="strCASNum">The CAS number, with or without its dashes.</param>
         /// <param name="strCompCode">Text the compound code contains, in any case.</param>
         /// <returns>The materials found, by id, each with the properties a result lists.</returns>
         public Dictionary<long, MaterialBase> ExecuteSearch(string strMatName, double dMolWLow, double dMolWHig, double dBoilTempLow, double dBoilTempHig,
@@ -110,7 +110,7 @@ namespace BelneLia.BatchPlus.ApplicationABPD
             {
                 if (material.MaterialStatus == PersistenceStatus.Deleted
                     || !TextMatches(material.Name, strMatName, false)
-                    || !TextMatches(PropertyText(material, PropertyID.CAS), strCASNum, true)
+                    || !TextMatches(CasDigits(PropertyText(material, PropertyID.CAS)), CasDigits(strCASNum), true)
                     || !TextMatches(PropertyText(material, PropertyID.CCO), strCompCode, false)
                     || !InRange(PropertyNumber(material, PropertyID.MW, null), dMolWLow, dMolWHig)
                     || !InRange(PropertyNumber(material, PropertyID.NBP, "K"), dBoilTempLow, dBoilTempHig))
@@ -238,6 +238,14 @@ namespace BelneLia.BatchPlus.ApplicationABPD
             string strText = (strValue ?? string.Empty).Trim();
             return bExact ? string.Equals(strText, strCriterion.Trim(), StringComparison.OrdinalIgnoreCase)
                 : strText.IndexOf(strCriterion.Trim(), StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        /// <summary>
+        /// Gets a CAS number as digits only, as the program keeps it: "67-56-1" gives "67561".
+        /// </summary>
+        private static string CasDigits(string strCas)
+        {
+            return strCas == null ? null : strCas.Replace("-", string.Empty);
         }
 
         /// <summary>

@@ -63,6 +63,35 @@ namespace BelneLia.BatchPlus.Types
         }
 
         /// <summary>
+        /// Makes a copy, for DeepCopyTool, to be imported: as Clone, but its related units and
+        /// pool members are copies too (each unit copied once), so that renaming or importing
+        /// them leaves the units of the bank as they are.
+        /// </summary>
+        /// <returns>The copy.</returns>
+        object ICloneable.Clone()
+        {
+            return CloneWithRelatedUnits(new Dictionary<Equipment, Equipment>());
+        }
+
+        /// <summary>
+        /// Copies the unit and, through the copies already made, its related units and pool members.
+        /// </summary>
+        private Equipment CloneWithRelatedUnits(Dictionary<Equipment, Equipment> dicCopies)
+        {
+            Equipment copy = (Equipment)Clone();
+            dicCopies.Add(this, copy);
+            foreach (List<Equipment> lstUnits in new List<Equipment>[] { copy.AssociatedEquipment, copy.EquipmentInPool })
+            {
+                for (int i = 0; i < lstUnits.Count; i++)
+                {
+                    Equipment unitCopy;
+                    lstUnits[i] = dicCopies.TryGetValue(lstUnits[i], out unitCopy) ? unitCopy : lstUnits[i].CloneWithRelatedUnits(dicCopies);
+                }
+            }
+            return copy;
+        }
+
+        /// <summary>
         /// Makes an empty value of each general property.
         /// </summary>
         /// <returns>The values, by property id.</returns>

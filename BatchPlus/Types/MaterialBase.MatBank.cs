@@ -11,7 +11,7 @@ namespace BelneLia.BatchPlus.Types
     {
         /// <summary>
         /// Copies the material with copies of its property values and, for a mixture or cell,
-        /// of its composition entries (the component materials themselves are shared).
+        /// of its composition entries and their component materials.
         /// </summary>
         /// <returns>The copy.</returns>
         public object Clone()
@@ -34,7 +34,7 @@ namespace BelneLia.BatchPlus.Types
         }
 
         /// <summary>
-        /// Copies the entries of a composition.
+        /// Copies the entries of a composition, each with a copy of its material.
         /// </summary>
         private static List<Component> CopyComposition(List<Component> lstComposition)
         {
@@ -45,7 +45,9 @@ namespace BelneLia.BatchPlus.Types
             List<Component> lstCopy = new List<Component>();
             foreach (Component component in lstComposition)
             {
-                lstCopy.Add((Component)component.Clone());
+                Component copy = component.Clone();
+                copy.Material = (PureComponent)component.Material.Clone();
+                lstCopy.Add(copy);
             }
             return lstCopy;
         }

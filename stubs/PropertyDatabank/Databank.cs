@@ -121,8 +121,9 @@ namespace PropertyDatabank
         }
 
         /// <summary>
-        /// Searches a databank: compounds whose name, alias, formula or CAS number contains the
-        /// text (any case) and whose molecular weight lies in the range.
+        /// Searches a databank: compounds whose name, alias, formula or CAS number (digits only;
+        /// the text's dashes left out) contains the text (any case) and whose molecular weight
+        /// lies in the range.
         /// </summary>
         /// <param name="strDatabank">The databank name.</param>
         /// <param name="strText">The text; empty matches every compound.</param>
@@ -133,7 +134,7 @@ namespace PropertyDatabank
         {
             string strFind = (strText ?? string.Empty).Trim().ToUpperInvariant();
             return GetCompounds(strDatabank).FindAll(c => c.MolecularWeight >= dMolWeightLow && c.MolecularWeight <= dMolWeightHigh
-                && (strFind.Length == 0 || Contains(c.Name, strFind) || Contains(c.Alias, strFind) || Contains(c.Formula, strFind) || Contains(c.CasNumber, strFind)));
+                && (strFind.Length == 0 || Contains(c.Name, strFind) || Contains(c.Alias, strFind) || Contains(c.Formula, strFind) || Contains(c.CasNumber, strFind.Replace("-", string.Empty))));
         }
 
         /// <summary>

@@ -1,6 +1,8 @@
+using System;
 using System.Globalization;
 using System.Reflection;
 using System.Resources;
+using System.Text.RegularExpressions;
 
 namespace BelneLia.BatchPlus.Operations.Configuration
 {
@@ -68,14 +70,24 @@ namespace BelneLia.BatchPlus.Operations.Configuration
         }
 
         /// <summary>
-        /// Gets the string of a resource key with its placeholders filled by the arguments.
+        /// Gets the string of a resource key with its placeholders filled by the arguments; a
+        /// placeholder with no argument is filled with empty text.
         /// </summary>
         /// <param name="strKey">The resource key of a format string.</param>
         /// <param name="args">The values of the placeholders.</param>
         /// <returns>The formatted text.</returns>
         public string GetFormattedString(string strKey, params object[] args)
         {
-            return string.Format(m_cultureInfo, GetString(strKey), args);
+            string strFormat = GetString(strKey);
+            foreach (Match match in Regex.Matches(strFormat, @"\{(\d+)"))
+            {
+                int nIndex = int.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture);
+                if (nIndex >= args.Length)
+                {
+                    Array.Resize(ref args, nIndex + 1);
+                }
+            }
+            return string.Format(m_cultureInfo, strFormat, args);
         }
     }
 }
