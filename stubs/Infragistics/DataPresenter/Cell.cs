@@ -44,8 +44,9 @@ namespace Infragistics.Windows.DataPresenter
         }
 
         /// <summary>
-        /// The data item's member of the field's name, or the cell's own value where the item has
-        /// no such member. Setting it writes to the data item and raises CellUpdated.
+        /// The data item's member of the field's name, or the cell's own value where the field is
+        /// unbound or the item has no such member. Setting it writes there; as no edit, it raises
+        /// no event.
         /// </summary>
         public object Value
         {
@@ -167,12 +168,6 @@ namespace Infragistics.Windows.DataPresenter
                 }
                 return cell;
             }
-        }
-
-        /// <summary>How many cells the record has (one per field).</summary>
-        public int Count
-        {
-            get { return m_record.FieldLayout.Fields.Count; }
         }
 
         /// <summary>The cells that were asked for so far.</summary>

@@ -20,6 +20,8 @@ namespace Infragistics.Windows.DataPresenter
         private Cell m_cell;
         private ValueEditor m_editor;
         private Style m_appliedStyle;
+        private UIElement m_selectedMark;
+        private UIElement m_activeMark;
 
         static CellValuePresenter()
         {
@@ -150,17 +152,46 @@ namespace Infragistics.Windows.DataPresenter
             }
         }
 
+        /// <summary>Finds the template's marks of a selected and of the active cell, and shows them.</summary>
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            m_selectedMark = GetTemplateChild("PART_Selected") as UIElement;
+            m_activeMark = GetTemplateChild("PART_Active") as UIElement;
+            ShowState();
+        }
+
+        /// <summary>Shows whether the cell is selected and whether it is the active cell.</summary>
+        internal void ShowState()
+        {
+            if (m_selectedMark != null)
+            {
+                m_selectedMark.Visibility = m_cell.IsSelected ? Visibility.Visible : Visibility.Collapsed;
+            }
+            if (m_activeMark != null)
+            {
+                m_activeMark.Visibility = m_cell.IsActive ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
         /// <summary>The user changed the value in the editor.</summary>
         internal void OnEditorValueChanged()
         {
             m_cell.Record.m_grid.OnEditorValueChanged(m_cell);
         }
 
-        /// <summary>A click on the cell makes it the active cell.</summary>
+        /// <summary>
+        /// A click on the cell makes it the active cell; when that is refused, the click goes no
+        /// further, so the editor does not take the focus.
+        /// </summary>
         protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseLeftButtonDown(e);
             m_cell.Record.m_grid.ActiveCell = m_cell;
+            if (!m_cell.IsActive)
+            {
+                e.Handled = true;
+            }
         }
 
         /// <summary>The cell becomes active when its editor takes the focus, and its edit ends when the focus leaves.</summary>

@@ -120,8 +120,8 @@ namespace Infragistics.Windows.DataPresenter
     }
 
     /// <summary>
-    /// A field added in code rather than made from the data; it shows the data member of its
-    /// name when the items have one, otherwise its cells hold their own values.
+    /// A field added in code rather than made from the data; its cells hold their own values,
+    /// whatever members the data items have.
     /// </summary>
     public class UnboundField : Field
     {

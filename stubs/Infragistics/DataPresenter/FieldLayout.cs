@@ -22,7 +22,8 @@ namespace Infragistics.Windows.DataPresenter
         public FieldLayout()
         {
             m_fields = new FieldCollection(this);
-            Settings = new FieldLayoutSettings();
+            m_settings = new FieldLayoutSettings();
+            m_settings.Changed += Settings_Changed;
         }
 
         /// <summary>The fields, in their order.</summary>
@@ -35,16 +36,6 @@ namespace Infragistics.Windows.DataPresenter
         public FieldLayoutSettings Settings
         {
             get { return m_settings; }
-            set
-            {
-                if (m_settings != null)
-                {
-                    m_settings.Changed -= Settings_Changed;
-                }
-                m_settings = value;
-                m_settings.Changed += Settings_Changed;
-                OnFieldsChanged();
-            }
         }
 
         private void Settings_Changed(object sender, EventArgs e)

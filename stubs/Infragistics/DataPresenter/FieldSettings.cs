@@ -10,7 +10,7 @@ namespace Infragistics.Windows.DataPresenter
     /// </summary>
     public enum LabelClickAction
     {
-        /// <summary>Takes the grid's setting; when that is Default too, the field's cells become the selected cells.</summary>
+        /// <summary>The usual action, which selects nothing.</summary>
         Default,
         /// <summary>Nothing happens.</summary>
         Nothing
@@ -27,7 +27,6 @@ namespace Infragistics.Windows.DataPresenter
         private Style m_editorStyle;
         private Style m_labelPresenterStyle;
         private Style m_cellValuePresenterStyle;
-        private LabelClickAction m_labelClickAction = LabelClickAction.Default;
         private double m_dCellMaxWidth = double.PositiveInfinity;
 
         /// <summary>Raised when a setting changes.</summary>
@@ -68,11 +67,10 @@ namespace Infragistics.Windows.DataPresenter
             set { m_cellValuePresenterStyle = value; OnChanged(); }
         }
 
-        /// <summary>What a click on the label does.</summary>
+        /// <summary>What a click on the label does; as no action selects anything, it is not kept.</summary>
         public LabelClickAction LabelClickAction
         {
-            get { return m_labelClickAction; }
-            set { m_labelClickAction = value; OnChanged(); }
+            set { }
         }
 
         /// <summary>The widest the field's column may grow.</summary>

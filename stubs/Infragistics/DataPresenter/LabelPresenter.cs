@@ -2,7 +2,6 @@
 // element of a field.
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
 
 namespace Infragistics.Windows.DataPresenter
 {
@@ -46,16 +45,6 @@ namespace Infragistics.Windows.DataPresenter
                 {
                     Style = style;
                 }
-            }
-        }
-
-        /// <summary>A click on the label does what the field's LabelClickAction says.</summary>
-        protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
-        {
-            base.OnMouseLeftButtonUp(e);
-            if (m_field.Grid != null)
-            {
-                m_field.Grid.OnLabelClick(m_field);
             }
         }
     }

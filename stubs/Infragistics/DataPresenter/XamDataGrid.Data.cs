@@ -41,10 +41,10 @@ namespace Infragistics.Windows.DataPresenter
             }
         }
 
-        /// <summary>The data member a field shows, or null when the items have none of its name.</summary>
+        /// <summary>The data member a field shows, or null for an UnboundField or when the items have none of its name.</summary>
         internal PropertyDescriptor FindProperty(Field field)
         {
-            return field.Name == null ? null : m_properties.Find(field.Name, true);
+            return field.Name == null || field is UnboundField ? null : m_properties.Find(field.Name, true);
         }
 
         private void Listen(IEnumerable source, bool bListen)

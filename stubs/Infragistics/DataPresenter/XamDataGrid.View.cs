@@ -190,13 +190,23 @@ namespace Infragistics.Windows.DataPresenter
             }
         }
 
+        /// <summary>Shows in a cell's presenter whether the cell is selected and whether it is active.</summary>
+        internal void UpdateCellView(Cell cell)
+        {
+            if (cell != null && cell.m_presenter != null)
+            {
+                cell.m_presenter.ShowState();
+            }
+        }
+
         /// <summary>
-        /// A click on a record selector activates the record and selects it (with Ctrl, adds it
-        /// to the selection or takes it out).
+        /// A click on a record selector focuses the grid (ending an edit), activates the record
+        /// and selects it (with Ctrl, adds it to the selection or takes it out).
         /// </summary>
         private void Selector_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             Record record = (Record)((Border)sender).Tag;
+            Focus();
             if (!ActivateRecord(record))
             {
                 return;
@@ -213,22 +223,28 @@ namespace Infragistics.Windows.DataPresenter
             e.Handled = true;
         }
 
-        /// <summary>A click on a label does what the field's LabelClickAction says.</summary>
-        internal void OnLabelClick(Field field)
+        /// <summary>
+        /// Enter in an edited cell ends the edit and goes no further (so no default button takes
+        /// it). Delete deletes the selected records once the KeyDown handlers of the grid and its
+        /// parents have left the key unhandled.
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
         {
-            LabelClickAction action = field.Settings.LabelClickAction;
-            if (action == LabelClickAction.Default)
+            base.OnKeyDown(e);
+            if (e.Key == Key.Enter && m_cellInEdit != null)
             {
-                action = m_fieldSettings.LabelClickAction;
+                EndEditMode(m_cellInEdit);
+                e.Handled = true;
             }
-            if (action == LabelClickAction.Nothing)
+            else if (e.Key == Key.Delete)
             {
-                return;
-            }
-            ClearSelection();
-            foreach (Record record in m_lstRecords)
-            {
-                SelectCell(((DataRecord)record).Cells[field], true);
+                Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(delegate()
+                {
+                    if (!e.Handled)
+                    {
+                        DeleteSelectedDataRecords();
+                    }
+                }));
             }
         }
 

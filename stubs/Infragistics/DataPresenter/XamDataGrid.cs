@@ -27,7 +27,6 @@ namespace Infragistics.Windows.DataPresenter
         private Record m_activeRecord;
         private Cell m_activeCell;
         internal Cell m_cellInEdit;
-        private string m_strTheme;
 
         /// <summary>
         /// Makes an empty grid.
@@ -37,7 +36,8 @@ namespace Infragistics.Windows.DataPresenter
             m_fieldLayouts = new FieldLayoutCollection(this);
             m_records = new RecordCollection(m_lstRecords);
             FieldLayoutSettings = new FieldLayoutSettings();
-            FieldSettings = new FieldSettings();
+            m_fieldSettings = new FieldSettings();
+            m_fieldSettings.Changed += FieldSettings_Changed;
             InitializeView();
         }
 
@@ -97,16 +97,6 @@ namespace Infragistics.Windows.DataPresenter
         public FieldSettings FieldSettings
         {
             get { return m_fieldSettings; }
-            set
-            {
-                if (m_fieldSettings != null)
-                {
-                    m_fieldSettings.Changed -= FieldSettings_Changed;
-                }
-                m_fieldSettings = value;
-                m_fieldSettings.Changed += FieldSettings_Changed;
-                OnFieldChanged(null);
-            }
         }
 
         /// <summary>The records, one per item of the data source, in its order.</summary>
@@ -133,7 +123,8 @@ namespace Infragistics.Windows.DataPresenter
 
         /// <summary>
         /// The active cell. Setting it ends the current edit and raises CellActivating, then
-        /// activates the cell's record, then raises CellActivated; a cancel keeps the old one.
+        /// activates the cell's record, then raises CellActivated; a cancel keeps the old one, as
+        /// does a cell whose record left the grid while the edit ended.
         /// </summary>
         public Cell ActiveCell
         {
@@ -147,7 +138,11 @@ namespace Infragistics.Windows.DataPresenter
                 EndEditMode(m_cellInEdit);
                 if (value == null)
                 {
-                    m_activeCell = null;
+                    SetActiveCell(null);
+                    return;
+                }
+                if (value.Record.Index < 0)
+                {
                     return;
                 }
                 CellActivatingEventArgs activating = new CellActivatingEventArgs(value);
@@ -156,7 +151,7 @@ namespace Infragistics.Windows.DataPresenter
                 {
                     return;
                 }
-                m_activeCell = value;
+                SetActiveCell(value);
                 OnCellActivated(new CellActivatedEventArgs(value));
             }
         }
@@ -166,10 +161,8 @@ namespace Infragistics.Windows.DataPresenter
         /// </summary>
         public string Theme
         {
-            get { return m_strTheme; }
             set
             {
-                m_strTheme = value;
                 ResourceSetLocator locator = ResourceSetLocator.FromTheme(value);
                 if (locator == null)
                 {
@@ -292,7 +285,8 @@ namespace Infragistics.Windows.DataPresenter
         }
 
         /// <summary>
-        /// Makes a record the active one; returns false when a RecordActivating handler refused.
+        /// Makes a record the active one; returns false when a RecordActivating handler refused or
+        /// the record left the grid while the current edit ended.
         /// </summary>
         private bool ActivateRecord(Record record)
         {
@@ -301,6 +295,10 @@ namespace Infragistics.Windows.DataPresenter
                 return true;
             }
             EndEditMode(m_cellInEdit);
+            if (record != null && record.Index < 0)
+            {
+                return false;
+            }
             if (record != null)
             {
                 RecordActivatingEventArgs activating = new RecordActivatingEventArgs(record);
@@ -314,7 +312,7 @@ namespace Infragistics.Windows.DataPresenter
             m_activeRecord = record;
             if (m_activeCell != null && m_activeCell.Record != record)
             {
-                m_activeCell = null;
+                SetActiveCell(null);
             }
             UpdateRecordView(previous);
             UpdateRecordView(record);
@@ -323,6 +321,15 @@ namespace Infragistics.Windows.DataPresenter
                 OnRecordActivated(new RecordActivatedEventArgs(record));
             }
             return true;
+        }
+
+        /// <summary>Makes a cell the active one (null for none) and shows the change.</summary>
+        private void SetActiveCell(Cell cell)
+        {
+            Cell previous = m_activeCell;
+            m_activeCell = cell;
+            UpdateCellView(previous);
+            UpdateCellView(cell);
         }
 
         /// <summary>
@@ -351,7 +358,7 @@ namespace Infragistics.Windows.DataPresenter
             }
             m_cellInEdit = null;
             ValueEditor editor = cell.m_presenter.Editor;
-            CellUpdatingEventArgs updating = new CellUpdatingEventArgs(cell, editor);
+            CellUpdatingEventArgs updating = new CellUpdatingEventArgs(cell);
             OnCellUpdating(updating);
             if (updating.Cancel)
             {
@@ -379,7 +386,7 @@ namespace Infragistics.Windows.DataPresenter
         }
 
         /// <summary>
-        /// Writes a value to a cell from code, dropping an edit of that cell, and raises CellUpdated.
+        /// Writes a value to a cell from code, dropping an edit of that cell; no edit, so no event.
         /// </summary>
         internal void SetCellValue(Cell cell, object value)
         {
@@ -388,7 +395,6 @@ namespace Infragistics.Windows.DataPresenter
                 m_cellInEdit = null;
             }
             cell.Write(value);
-            OnCellUpdated(new CellUpdatedEventArgs(cell));
         }
 
         /// <summary>Adds a record to the selection or takes it out.</summary>
@@ -410,17 +416,23 @@ namespace Infragistics.Windows.DataPresenter
             {
                 m_selectedItems.m_lstCells.Add(cell);
             }
+            UpdateCellView(cell);
         }
 
         /// <summary>Unselects every record and cell.</summary>
         private void ClearSelection()
         {
             List<Record> selected = new List<Record>(m_selectedItems.m_lstRecords);
+            List<Cell> selectedCells = new List<Cell>(m_selectedItems.m_lstCells);
             m_selectedItems.m_lstRecords.Clear();
             m_selectedItems.m_lstCells.Clear();
             foreach (Record record in selected)
             {
                 UpdateRecordView(record);
+            }
+            foreach (Cell cell in selectedCells)
+            {
+                UpdateCellView(cell);
             }
         }
 

@@ -29,7 +29,6 @@ namespace Infragistics.Windows.Editors
         /// <summary>A collection the choices are taken from, in place of Items.</summary>
         public IEnumerable ItemsSource
         {
-            get { return m_itemsHost.ItemsSource; }
             set { m_itemsHost.ItemsSource = value; }
         }
     }

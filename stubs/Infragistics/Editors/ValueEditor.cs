@@ -53,7 +53,7 @@ namespace Infragistics.Windows.Editors
             return new XamTextEditor();
         }
 
-        /// <summary>Shows the value of the cell, which is no edit.</summary>
+        /// <summary>Shows a value that is no edit: the cell's, or one chosen from code.</summary>
         internal void ShowCellValue(object value)
         {
             m_bFromCell = true;

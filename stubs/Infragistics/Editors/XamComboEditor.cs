@@ -37,26 +37,18 @@ namespace Infragistics.Windows.Editors
             set { SetValue(ItemsProviderProperty, value); }
         }
 
-        /// <summary>The position of the chosen item, -1 for none; setting it chooses that item.</summary>
+        /// <summary>The position of the chosen item, -1 for none; setting it chooses that item, which is no edit.</summary>
         public int SelectedIndex
         {
             get { return m_comboBox.SelectedIndex; }
-            set
-            {
-                m_comboBox.SelectedIndex = value;
-                SetValueFromUser(ValueOf(m_comboBox.SelectedItem));
-            }
+            set { ShowCellValue(ValueOf(value < 0 ? null : m_comboBox.Items[value])); }
         }
 
-        /// <summary>The chosen item, null for none; setting it chooses that item.</summary>
+        /// <summary>The chosen item, null for none; setting it chooses that item, which is no edit.</summary>
         public object SelectedItem
         {
             get { return m_comboBox.SelectedItem; }
-            set
-            {
-                m_comboBox.SelectedItem = value;
-                SetValueFromUser(ValueOf(m_comboBox.SelectedItem));
-            }
+            set { ShowCellValue(ValueOf(value)); }
         }
 
         private static object ValueOf(object item)

@@ -98,24 +98,16 @@ namespace Infragistics.Windows.DataPresenter.Events
     public class CellUpdatingEventArgs : CancelableRoutedEventArgs
     {
         private Cell m_cell;
-        private ValueEditor m_editor;
 
-        internal CellUpdatingEventArgs(Cell cell, ValueEditor editor)
+        internal CellUpdatingEventArgs(Cell cell)
         {
             m_cell = cell;
-            m_editor = editor;
         }
 
         /// <summary>The cell; its Value still holds the value before the edit.</summary>
         public Cell Cell
         {
             get { return m_cell; }
-        }
-
-        /// <summary>The editor holding the value about to be written.</summary>
-        public ValueEditor Editor
-        {
-            get { return m_editor; }
         }
     }
 
