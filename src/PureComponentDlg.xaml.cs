@@ -4460,6 +4460,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     this.SetDefaultUOMValue(dr);
                     this.AddRowDefualtUOMDict(dr.Index, uom, (dr.Cells[2].Value).ToString());
                 }
+                dr.Cells[3].Value = PureComponentGridConstant.Items[dr.Index].strDescription;
                 dr.Cells[3].Tag = TagStatus.EMPTY;
                 //there is descript for this property
                 if (PureComponentGridConstant.Items[dr.Index].strDescription == "")

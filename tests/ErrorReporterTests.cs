@@ -7,6 +7,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
     /// <summary>
     /// The log of reports: written where the report asks for it, counted.
     /// </summary>
+    [Collection("Host")]
     public class ErrorReporterTests
     {
         [Fact]

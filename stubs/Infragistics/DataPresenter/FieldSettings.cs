@@ -67,11 +67,8 @@ namespace Infragistics.Windows.DataPresenter
             set { m_cellValuePresenterStyle = value; OnChanged(); }
         }
 
-        /// <summary>What a click on the label does; as no action selects anything, it is not kept.</summary>
-        public LabelClickAction LabelClickAction
-        {
-            set { }
-        }
+        /// <summary>What a click on the label does; no action selects anything.</summary>
+        public LabelClickAction LabelClickAction { get; set; }
 
         /// <summary>The widest the field's column may grow.</summary>
         public double CellMaxWidth
