@@ -413,8 +413,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     }
                     // An oxygen bonded to a nitrogen counts as 2 whatever the stored order is.
                     // Oxygen is matched ignoring case and nitrogen is matched exactly.
-                    if (string.Compare(bond_info.atom1_symbol[i], OxygenSymbol, true) == 0
+                    if ((string.Compare(bond_info.atom1_symbol[i], OxygenSymbol, true) == 0
                         && string.Compare(bond_info.atom2_symbol[i], NitrogenSymbol) == 0)
+                        || (string.Compare(bond_info.atom2_symbol[i], OxygenSymbol, true) == 0
+                        && string.Compare(bond_info.atom1_symbol[i], NitrogenSymbol) == 0))
                     {
                         number = DoubleBond;
                     }
