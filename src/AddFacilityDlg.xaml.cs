@@ -134,11 +134,11 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 cbitem.Tag = facility.Key;
                 // CurrentFacilityID is still 0 at this point, because callers can only set it
                 // after construction. Only a facility with key 0 can be preselected here.
+                m_cbFacility.Items.Add(cbitem);
                 if (facility.Key == CurrentFacilityID)
                 {
                     m_cbFacility.SelectedItem = cbitem;
                 }
-                m_cbFacility.Items.Add(cbitem);
             }
 
             // With at least one facility, the dialog opens in overwrite mode. With none, it is
