@@ -447,7 +447,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             
             //Validate Adsorption Terms
             int iTerm = 0;
-            if (string.IsNullOrEmpty(txtTermNumber.Text) && !int.TryParse(txtTermNumber.Text, out iTerm))
+            if (string.IsNullOrEmpty(txtTermNumber.Text) || !int.TryParse(txtTermNumber.Text, out iTerm))
             {
                 ErrorReporter.ErrorReporter.ReportError(m_CultureHelper.GetString("ReactionMsgTitle"),
                                                         ErrorLevel.Low,
