@@ -772,9 +772,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     m_eqmManager.SubmitFactory();
                     break;
             }
-            // ObjectID still names the deleted object here because m_Object is replaced only by
-            // PickOne below.
+            // ObjectID still names the deleted object here because m_Object is cleared only after
+            // this line.
             m_sdChoices.Remove(ObjectID);
+            m_Object = null;
 
             // Remove it from m_cbObject
             m_cbObject.Text = "";
