@@ -98,10 +98,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
             using (WaitCursor cursor = new WaitCursor())
             {
-                // An empty selected tree returns before DialogResult is set, so OK then leaves the
-                // dialog open and the properties unchanged.
+                // An empty selected tree clears every selected property before OK closes the
+                // dialog.
                 if (m_tvNew.Items.Count == 0)
-                    return;
+                    m_sdProperty.Clear();
 
                 // Collect the IDs of every leaf in the selected tree; only leaves (second level)
                 // carry property IDs, category nodes carry 0.
