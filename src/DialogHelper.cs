@@ -88,6 +88,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 System.Drawing.Bitmap qbmp = new System.Drawing.Bitmap(imageStreamSource);
                 MemoryStream ms = new MemoryStream();
                 qbmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                qbmp.Dispose();
                 iconImage.BeginInit();
                 ms.Seek(0, SeekOrigin.Begin);
                 iconImage.StreamSource = ms;
