@@ -200,10 +200,11 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
 			try
 			{
-				XmlReader reader = XmlReader.Create(fileName);
 				XmlDocument doc = new XmlDocument();
-				doc.Load(reader);
-				reader.Close();
+				using (XmlReader reader = XmlReader.Create(fileName))
+				{
+					doc.Load(reader);
+				}
 
 				// skip xml version element node
 				if (doc.FirstChild == null)
