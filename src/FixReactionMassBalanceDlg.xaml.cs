@@ -164,7 +164,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     isNumber = false;
                 }
             }
-            if (!isNumber || double.IsNaN(molecularWeight))
+            if (!isNumber || double.IsNaN(molecularWeight) || molecularWeight <= 0)
             {
                 errMsg = m_CulHelper.GetString("EnterPositiveMW");
                 ErrorReporter.ErrorReporter.ReportError(this.Title, ErrorLevel.Information, errMsg, true, false, false);
