@@ -436,7 +436,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 MatProperty.PropertyType = m_prjOwner.MaterialManager.TypeMaterialProperties[(long)(PropertyID.CS1 + i)];
                 MatProperty.Value = ret[i];
                 MatProperty.UOM = null;
-                Mat.Properties.Add(MatProperty.PropertyType.PropertyID, MatProperty);
+                if (Mat.Properties.ContainsKey(MatProperty.PropertyType.PropertyID))
+                    Mat.Properties[MatProperty.PropertyType.PropertyID].Value = ret[i];
+                else
+                    Mat.Properties.Add(MatProperty.PropertyType.PropertyID, MatProperty);
             }
         }
 
@@ -775,7 +778,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             try
             {
                 // An existing working copy is reused rather than overwritten. A copy failure is
-                // reported but does not stop the steps below.
+                // reported and stops the steps below.
                 if (!File.Exists(tempPrjPath))
                 {
                     File.Copy(realPrjPath, tempPrjPath, true);
@@ -788,6 +791,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     ErrorLevel.Error,
                     e.Message,
                     true, true, true);
+                return false;
             }
             // A file that failed to load earlier is refused and taken off the local project list.
             if (WrongFile == realPrjPath)

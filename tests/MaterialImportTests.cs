@@ -91,6 +91,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs.Tests
 
             MaterialBase[] aImport = { (MaterialBase)sdLoaded[101].Clone(), (MaterialBase)sdLoaded[11450].Clone() };
             Assert.True(bank.LoadAllProperties(MaterialManager.BPTypeMaterialProperties, aImport));
+            // A category property that is there but empty is filled in like a missing one.
+            SetProperty(aImport[1], PropertyID.CS1, string.Empty, null);
             importManager.UpdateMaterialArray(RegulatoryDb, aImport);
 
             MaterialBase ethanol = aImport[0];
