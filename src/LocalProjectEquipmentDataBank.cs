@@ -109,7 +109,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 string msg = "Can't find specified plant id =" + m_PrjPlant.PlantID.ToString() + " in project " +
                     m_Location.FullPathEquipment;
                 // The error is reported rather than thrown, so callers get an empty result and
-                // m_plant keeps its earlier value.
+                // m_plant is cleared.
+                m_plant = null;
                 ErrorReporter.ErrorReporter.ReportError("LocalProjectEquipmentDataBank", ErrorLevel.FatalError, msg, false, true, true);
                 return new SortedDictionary<long, Equipment>();
             }
