@@ -493,14 +493,13 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             abpdcc.LogMethodCall(System.Reflection.MethodBase.GetCurrentMethod());
 
             // In the normal path, solid is reported if any other row is solid or the given record
-            // is solid. With isDel set, both checks are skipped and the result is always false,
-            // even when other rows remain solid.
+            // is solid. With isDel set, only the other rows are checked.
             bool bIsSolid = false;
             for (int i = 0; i < m_dtCompositionSrc.Rows.Count; i++)
             {
                 DataRow curDR = m_dtCompositionSrc.Rows[i];
 
-                if (!isDel && dr.Index != i && curDR[FIELD_PHASE].ToString() == m_CultureHelper.GetString("SolidPhase"))
+                if (dr.Index != i && curDR[FIELD_PHASE].ToString() == m_CultureHelper.GetString("SolidPhase"))
                 {
                     bIsSolid = true;
                     break;
@@ -721,8 +720,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     // pointing at old positions until the next UpdateView.
                     m_dcInitRowPureComp.Remove(curDr.Index);
 
-                    // This must run before the row is removed, because it reads the record. It
-                    // always reports no solid phase for a deletion.
+                    // This must run before the row is removed, because it reads the record. For a
+                    // deletion it reports solid only if another row remains solid.
                     MakeCallToPhaseEvent(curDr, true);
 
                     m_dtCompositionSrc.Rows.RemoveAt(curIndx);
