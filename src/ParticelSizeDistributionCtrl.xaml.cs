@@ -82,6 +82,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs {
             // Choosing a blank unit reverts to the preferred unit. That assignment raises this
             // handler again with a non-blank item. m_cbiPreferUOM is null if the preferred unit
             // was not in the loaded list.
+            if (cmbUOM.SelectedItem == null)
+            {
+                return;
+            }
             string strItem = (cmbUOM.SelectedItem as ComboBoxItem).Content.ToString();
             if (DialogHelper.IsBlankUOM(strItem))
             {
