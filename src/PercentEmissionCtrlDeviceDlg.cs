@@ -477,9 +477,9 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                         continue;
                     }
 
-                    // Values are compared by reference, so two cells are duplicates only when they
-                    // hold the same object instance.
-                    if (checkObject == componentObject)
+                    // Values are compared by value, so two cells are duplicates when they hold
+                    // equal objects.
+                    if (object.Equals(checkObject, componentObject))
                     {
                         //Get the dll name from the message table
                         string dllName = cultureHelper.GetString("MaterialDialog");
