@@ -389,6 +389,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     cellName = currentCell.Name;
                 }
                 // force material composition return to original state
+                m_bIsRename = false;
                 compostionControl.CompositionModifiedFlag.ModifiedFlagProperty = false;
                 SetStatusWhenInitialCell();
             }
@@ -950,6 +951,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                         // On Discard, a pending rename shown in the old combo item is undone. The
                         // edited values are discarded simply by loading the next cell.
                         previousItem.Content = currentCell.Name;
+                        m_bIsRename = false;
                         isAutoChanged = false;
                         break;
                 }
