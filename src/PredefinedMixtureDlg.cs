@@ -631,10 +631,11 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                         {
                             m_bAllowChangeComponent = false;
                             // On Cancel the previous item is reselected with the guard set, so the
-                            // change is undone without reloading; m_bIsLoading is left true on
+                            // change is undone without reloading; m_bIsLoading is cleared on
                             // this path.
                             cmbMixture.SelectedItem = e.RemovedItems[0] as ComboBoxItem;
                             m_bAllowChangeComponent = true;
+                            m_bIsLoading = false;
                             return;
                         }
                         else if (u.UserSelection == ConfirmChangedDlg.UserSelectionType.Save)
@@ -643,6 +644,14 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                             // edits belong to that mixture, not to the new selection.
                             string Name = (e.RemovedItems[0] as ComboBoxItem).Content.ToString();
                             this.UpdateChages(Name);
+                            if (m_ModifiedFlag.ModifiedFlagProperty)
+                            {
+                                m_bAllowChangeComponent = false;
+                                cmbMixture.SelectedItem = e.RemovedItems[0] as ComboBoxItem;
+                                m_bAllowChangeComponent = true;
+                                m_bIsLoading = false;
+                                return;
+                            }
                         }
                         else if (u.UserSelection == ConfirmChangedDlg.UserSelectionType.Discard)
                         {
@@ -653,6 +662,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                                 // On Discard the item's text is restored from the stored name,
                                 // undoing an unsaved rename.
                                 dataRow.Content = mat.Name;
+                                m_bIsRename = false;
                             }
                             else
                             {
@@ -747,6 +757,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             abpdcc.LogMethodCall(System.Reflection.MethodInfo.GetCurrentMethod());
             // The modified flag is raised first, so the new mixture counts as unsaved until Update
             // or Revert.
+            bool bWasModified = m_ModifiedFlag.ModifiedFlagProperty;
             m_bIsLoading = true;
             m_ModifiedFlag.ModifiedFlagProperty = true;
             m_bIsNew = true;
@@ -768,7 +779,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     this.btnNew.IsEnabled = true;
                 }
                 m_bIsLoading = false;
-                m_ModifiedFlag.ModifiedFlagProperty = false;
+                m_ModifiedFlag.ModifiedFlagProperty = bWasModified;
                 m_bIsNew = false;
 
                 return;
@@ -1272,6 +1283,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 m_cstParticleSize.ClearModifiedFlag();
                 m_cstMaterialComposition.ClearModifiedFlag();
                 (cmbMixture.SelectedItem as ComboBoxItem).Content = EditingComponent.Name;
+                m_bIsRename = false;
                 FillParticleSizeDistributionGrid();
                 FillMixtureCompositionGrid();
                 UpdateTextBoxAndComboBox();
