@@ -54,8 +54,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             panel.Children.Add(m_Text);
 
             Margin = new Thickness(0 , 0 , 0 , 5);
-            // This runs before NodeName can be set, so the tooltip is null, and setting NodeName
-            // later does not update it.
+            // This runs before NodeName can be set, so the tooltip starts null; setting NodeName
+            // later updates it.
             ToolTip = this.m_strNodeName;
         }
 
@@ -70,6 +70,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             {
                 m_strNodeName = value;
                 m_Text.Text = value;
+                ToolTip = value;
             }
         }
 
