@@ -71,9 +71,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
         private void m_rbCurrentProject_Checked(object sender, RoutedEventArgs e)
         {
             abpdcc.LogMethodCall(MethodBase.GetCurrentMethod());
-            // Going back to the project's data turns "apply to all" back on, even if the user
-            // unchecked the box earlier; the box may still show unchecked until it is toggled.
-            m_bYesToAll = true;
+            // Going back to the project's data takes "apply to all" from the check box again.
+            m_bYesToAll = (true == m_cbYesToAll.IsChecked);
             m_bUseProjectData = true;
             m_cbYesToAll.IsEnabled = true;
             m_cbYesToAll.Visibility = Visibility.Visible;
@@ -88,6 +87,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             // Clears any typed name so it cannot leak into NewName while the project's data is
             // kept.
             m_tbNewName.Text = string.Empty;
+            m_strNewName = string.Empty;
             m_tbNewName.IsEnabled = false;
             m_tbNewName.Visibility = Visibility.Hidden;
             
