@@ -630,15 +630,15 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 case CntValidRule.NUMBER_FRACTION:
                 case CntValidRule.PH_NUMBER:
                 case CntValidRule.PERCENT_NUM:
-                    // Numeric rules map to Integer when the row has no unit and to Real otherwise.
-                    // For example, Rackett parameter (NUMBER_GT_0, EMPTY_UOM) maps to Integer, and
-                    // critical pressure (PRESSURE) maps to Real.
-                    return Property.nUOMValidationId == UOMValidRule.EMPTY_UOM ? TypeValues.Integer : TypeValues.Real;
+                case CntValidRule.TEMP_NUM:
+                    // Numeric rules map to Real whether or not the row has a unit.
+                    // For example, Rackett parameter (NUMBER_GT_0, EMPTY_UOM) and
+                    // critical pressure (PRESSURE) both map to Real.
+                    return TypeValues.Real;
                 case CntValidRule.TEXT_INPUT:
                 case CntValidRule.DEF_TEXT_INPUT:
                     return TypeValues.String;
-                // Every other rule lands here, including EMPTY and any rule not listed above, such
-                // as TEMP_NUM.
+                // Every other rule lands here, including EMPTY and any rule not listed above.
                 default:
                     return TypeValues.Boolean;
             }
