@@ -703,7 +703,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             try
             {
                 // With no active record an insert is only allowed into an empty grid, where it
-                // goes at position 0 after the increment below becomes 1... the index is then
+                // goes at position 0 after the increment below; the index is then
                 // bumped so the new reaction sits just after the active one.
                 int recordIndex = DialogHelper.GetActiveRecordIndex(this.dgvReaction);
                 if (recordIndex < 0)
@@ -714,7 +714,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                         return;
                     }
 
-                    recordIndex = 0;
+                    recordIndex = -1;
                 }
                 else if (!this.reactDetailControl.Validate(false))
                 {
@@ -726,8 +726,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 Reaction newReaction = this.reactionSetManager.AddNewReaction(this.currentDataSet);
 
                 // The new reaction is placed after the active record; for an empty grid this
-                // yields index 1, so Records[recordIndex] relies on the grid holding at least that
-                // many rows.
+                // yields index 0.
                 recordIndex++;
                 this.InsertReaction(recordIndex, newReaction);
                 this.UpdateReactionGrid();
