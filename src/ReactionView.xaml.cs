@@ -1087,10 +1087,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 sourceTable.Clear();
 
                 SetData();
+                result = true;
             }
 
-            // result is never set to true in this method, so callers always receive false, even
-            // when the element was added.
+            // result is true only when the element was added.
             return result;
         }
 
