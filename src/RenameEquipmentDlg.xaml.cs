@@ -190,6 +190,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
             // Setting DialogResult is the only way ShowDialog returns true; every failed check
             // returns before this.
+            m_textBox.Text = trimEquipmentName;
             this.DialogResult = true;
             this.Close();
         }
