@@ -363,7 +363,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 chbPureComps.IsChecked = true;
                 chbMixtures.IsChecked = false;
                 chbCells.IsChecked = false;
-                cmbTypeFilter.SelectedItem = chbPureComps;
+                cmbTypeFilter.SelectedItem = cmbiPureComps;
                 ShowFilterText();
                 cmbTypeFilter.IsEnabled = false;
                 btnSearch.IsEnabled = true;
