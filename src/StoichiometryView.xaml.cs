@@ -624,7 +624,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             productsControl.ReactElements = m_reactionData.Products;
 
             // This selection can fail to stick, because UpdateKeyComponentLst below rebuilds the
-            // items and only keeps the selection if the name is still present.
+            // items and only keeps the selection if the name is still present, so it is set
+            // again after the rebuild.
             cmbKeyComponent.SelectedItem = m_reactionData.KeyComponent;
             txbConversion.Text = Convert.ToString(m_reactionData.Conversion);
 
@@ -635,6 +636,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             UpdateAtomBalance();
 
             UpdateKeyComponentLst();
+            if (m_reactionData.KeyComponent != null)
+            {
+                cmbKeyComponent.SelectedItem = m_reactionData.KeyComponent;
+            }
 
             // Set the heat to '0' if it is null.
             txbHeat.Text = DEFALUT_HEAT;
@@ -691,7 +696,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             }
 
             // set Fix enable/disable
-            btnFixDiscrepancy.IsEnabled = Math.Abs(massBalance) > 0;
+            btnFixDiscrepancy.IsEnabled = Math.Abs(massBalance) >= SMALL;
         }
 
         /// <summary>
