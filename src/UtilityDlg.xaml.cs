@@ -405,6 +405,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 // A NEW utility is only a combo box entry, so Revert drops it. The Remove on
                 // Materials does nothing because the key was never added. Otherwise the controls
                 // are reloaded from the unchanged object.
+                m_bIsRename = false;
                 if (this.currentUtility.MaterialStatus == PersistenceStatus.NEW)
                 {
                     ownerProject.MaterialManager.Materials.Remove(currentUtility.MaterialID);
@@ -687,6 +688,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                         // through UpdateUtilityInMemory.
                         previousItem.Content = currentUtility.Name;
                         isPreviousUtility = false;
+                        m_bIsRename = false;
                         break;
 
                     default:
