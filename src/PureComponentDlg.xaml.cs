@@ -3792,6 +3792,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                         // Discard puts back the stored name, undoing an unsaved rename shown in
                         // the list.
                         comboBoxItem.Content = mb.Name;
+                        this.m_bIsRename = false;
                     }
                 }
                 this.m_ModifiedFlag.ModifiedFlagProperty = false;
@@ -3995,6 +3996,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
                 this.FillParticleSizeData(mb);
                 (this.cmbCompName.SelectedItem as ComboBoxItem).Content = mb.Name;
+                this.m_bIsRename = false;
             }
             this.m_ModifiedFlag.ModifiedFlagProperty = false;
         }
