@@ -1365,9 +1365,9 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             {
                 if (HasPureComponentHasBeenUsed != null)
                 {
-                    bool hasBeenUsed = true;
-                    HasPureComponentHasBeenUsed(material.MaterialID, out hasBeenUsed);
-                    if (!hasBeenUsed)
+                    bool notUsed = true;
+                    HasPureComponentHasBeenUsed(material.MaterialID, out notUsed);
+                    if (!notUsed)
                     {
                         return false;
                     }
