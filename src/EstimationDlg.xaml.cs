@@ -1885,12 +1885,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
         /// </summary>
         private void EstimatePropertiesUsingAspenProperties()
         {
-            // Each failed check has already reported its own message, so this returns silently.
-            if (!CheckInput())
-            {
-                return;
-            }
-
+            // The Estimate click has checked the input before clearing the results.
             try
             {
                 // The flag goes up before writing and only the writer's last statement lowers it;
