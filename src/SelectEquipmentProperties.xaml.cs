@@ -98,11 +98,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
             using (WaitCursor cursor = new WaitCursor())
             {
-                // An empty selected tree clears every selected property before OK closes the
-                // dialog.
-                if (m_tvNew.Items.Count == 0)
-                    m_sdProperty.Clear();
-
+                // An empty selected tree leaves no IDs, so the loop below clears every selected
+                // property.
                 // Collect the IDs of every leaf in the selected tree; only leaves (second level)
                 // carry property IDs, category nodes carry 0.
                 List<long> lstItemID = new List<long>();
