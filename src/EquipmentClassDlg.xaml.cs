@@ -719,7 +719,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 						m_isLoading = false;
 
 						//This key has to set again.
-						m_ModifiedFlag.ModifiedFlagProperty = false;
+						m_ModifiedFlag.ModifiedFlagProperty = true;
 						return;
 					}
 				}
