@@ -854,11 +854,15 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 							{
 								if (question == PropertyNameChangedDlg.QuestionType.Rename)
 								{
+									// Choices edited through the browse dialog move with the name.
+									List<string> choices;
+									if (!m_sdChoices.TryGetValue(tep.PropertyName, out choices))
+										choices = tep.Choices;
 									m_sdChoices.Remove(tep.PropertyName);
 									m_sdTEProperty.Remove(tep.PropertyName);
 									m_sdTEProperty.Add(strNewPropName, tep);
 									tep.PropertyName = strNewPropName;
-									m_sdChoices[strNewPropName] = tep.Choices;
+									m_sdChoices[strNewPropName] = choices;
 								}
 								else if (question == PropertyNameChangedDlg.QuestionType.Create)
 								{
