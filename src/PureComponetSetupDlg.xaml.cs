@@ -68,9 +68,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 m_strPath = pcd.PreferFilePath;
             }
 
-            // This shares the parent's list rather than copying it, so the Clear in
-            // ReadFileContent also empties the list the parent dialog holds.
-            NodeIDList = pcd.PreferNodes;
+            // A copy, so a file opened and then cancelled leaves the parent's list as it was.
+            NodeIDList = new List<int>(pcd.PreferNodes);
 
             KeyDown += new KeyEventHandler(PureComponetSetupDlg_KeyDown);
             Closing += new CancelEventHandler(PureComponetSetupDlg_Closing);
