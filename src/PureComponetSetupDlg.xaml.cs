@@ -161,16 +161,13 @@ namespace BelneLia.BatchPlus.ResourceDialogs
             abpdcc.LogMethodCall(MethodBase.GetCurrentMethod());
             foreach (CheckBoxTreeViewItem item in tvSelCategories.Items)
             {
-                // A top-level item with children is not unchecked itself; only its children are
-                // cleared.
-                if (item.Items.Count == 0)
-                    item.IsChecked = false;
+                // A top-level item is unchecked along with its children.
+                item.IsChecked = false;
 
-                else
-                    foreach (CheckBoxTreeViewItem sItem in item.Items)
-                    {
-                        sItem.IsChecked = false;
-                    }
+                foreach (CheckBoxTreeViewItem sItem in item.Items)
+                {
+                    sItem.IsChecked = false;
+                }
             }
         }
 
