@@ -191,9 +191,10 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 while (!sr.EndOfStream)
                 {
                     // The file is one integer ID per line, for example "12" then "305", which
-                    // gives the list [12, 305].
-                    int NodeID = Convert.ToInt32(sr.ReadLine());
-                    NodeIDList.Add(NodeID);
+                    // gives the list [12, 305]. A blank or non-numeric line is skipped.
+                    int NodeID;
+                    if (int.TryParse(sr.ReadLine(), out NodeID))
+                        NodeIDList.Add(NodeID);
                 }
             }
             catch (System.IO.IOException ioException)
