@@ -2048,7 +2048,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 		/// <summary>
 		/// Switching facility moves an unsaved New item to the new plant. A modified saved item
 		/// gets the save-or-cancel prompt and then the new plant's first item. m_Plant is replaced
-		/// before the prompt, so a Save writes into the new plant.
+		/// after the prompt, so a Save writes into the item's own plant.
 		/// </summary>
 		private void m_cbFacility_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
@@ -2058,18 +2058,20 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 				return;
 			}
 			ComboBoxItem tempCBI = (sender as ComboBox).SelectedItem as ComboBoxItem;
-			m_Plant = Plant.GetPlant(m_eqmManager, m_eqmManager.ProjectPlants[(long)tempCBI.Tag]);
+			Plant newPlant = Plant.GetPlant(m_eqmManager, m_eqmManager.ProjectPlants[(long)tempCBI.Tag]);
 			m_isLoading = true;
             if (m_currentEq != null)
 			{
 				if (m_currentEq.Status == PersistenceStatus.New)
 				{
-					m_currentEq.PlantID = m_Plant.ProjectPlant.PlantID;
+					m_currentEq.PlantID = newPlant.ProjectPlant.PlantID;
 					IsModified = true;
 				}
 				else if (IsModified)
 				{
 					string currName = m_currentEq.EquipmentName;
+					// The item belongs to m_Plant, and a Save takes the facility from the combo.
+					DialogHelper.SetSelectedItem(m_cbFacility, m_Plant.ProjectPlant.PlantID);
 					if (IsModified)
 					{
 						bool bToCancel = false;
@@ -2093,14 +2095,15 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 						}
 						if (bToCancel == true)
 						{
-							// On cancel, the facility combo still shows the new plant and m_Plant
-							// keeps pointing to it.
+							// On cancel, the facility combo stays on the item's plant.
 							m_isLoading = false;
 							return;
 						}
 					}
 				}
 			}
+			m_Plant = newPlant;
+			DialogHelper.SetSelectedItem(m_cbFacility, m_Plant.ProjectPlant.PlantID);
 
 			InitializePlantChoices();
 			// This assumes a current item. With m_currentEq null, the Status access throws.
