@@ -1919,9 +1919,13 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 				dr[fIndex] = "";
 				dr[fIndex + 1] = "";
 				// The row is removed and re-added blank at the end, which keeps the count at 100
-				// but changes its position.
+				// but changes its position. Its earlier equipment leaves the related set with it.
 				m_dtRelated.Rows.RemoveAt(rIndex);
 				m_dtRelated.Rows.Add(new object[] { "", "" });
+				if (oldEq != null)
+				{
+					m_RelatedEquipment.Remove(oldEq.EquipmentID);
+				}
 			}
 			else
 			{
