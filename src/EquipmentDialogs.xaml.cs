@@ -1997,6 +1997,11 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 							}
 						}
 					}
+					// A discarded New item is not in the plant, so its entry leaves the list.
+					if (CurrentEq.Status == PersistenceStatus.New)
+					{
+						DialogHelper.RemoveItem(m_cbEquipment, CurrentEq.EquipmentID);
+					}
 					IsModified = false;
 				}
 				if (bToCancel == true)
@@ -2013,8 +2018,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 				return;
 			}
             m_isLoading = true;
-            // This looks the item up in the plant by the combo Tag. An unsaved New item is not in
-            // the plant yet, so reselecting it here throws.
+            // This looks the item up in the plant by the combo Tag. A discarded New item's entry
+            // was removed above, so every entry left is in the plant.
             CurrentEq = m_Plant.Equipments[(long)tempCBI.Tag];
 
             TypeEquipment te = m_eqmManager.TypeEquipments[m_currentEq.EquipmentClassID];
