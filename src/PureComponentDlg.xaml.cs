@@ -2000,7 +2000,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                 if (dr.Tag != null)
                 {
                     // The comment goes to the value property when there is one, otherwise to the
-                    // unit property. A property created only to carry a comment is added as New.
+                    // unit property. A property created only to carry a non-empty comment is added
+                    // as New.
                     long propId2 = Convert.ToInt64(dr.Cells[2].Tag);
                     long propId = -1;
                     if (lProp1 != -1)
@@ -2015,7 +2016,7 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     {
                         mb.Properties[propId].Comment = dr.Tag.ToString();
                     }
-                    else
+                    else if (dr.Tag.ToString() != string.Empty)
                     {
                         ABPDTypes.MaterialProperty mp = new ABPDTypes.MaterialProperty();
                         mp.PropertyType = this.m_mManager.TypeMaterialProperties[propId];
