@@ -4386,8 +4386,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
 
             for (int row = (int)PureComponentGridConstant.NodeRangeDict[1700].X ; row < (int)PureComponentGridConstant.NodeRangeDict[1700].Y; row++)
             {
-                (this.dgvPureComp.Records[row] as DataRecord).Cells[1].Value = string.Empty;
-                (this.dgvPureComp.Records[row] as DataRecord).Cells[2].Value = string.Empty;
+                this.SetCellValue(this.dgvPureComp.Records[row] as DataRecord, string.Empty, 1);
+                this.SetCellValue(this.dgvPureComp.Records[row] as DataRecord, string.Empty, 2);
             }
         }
 
