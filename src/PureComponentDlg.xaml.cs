@@ -2529,9 +2529,9 @@ namespace BelneLia.BatchPlus.ResourceDialogs
         {
             this.abpdcc.LogMethodCall(MethodInfo.GetCurrentMethod());
 
-            // A false flag means an earlier close was refused because saving failed. This close is
-            // cancelled too and the flag is reset, so the next close attempt goes through the save
-            // prompt again.
+            // A false flag means a close of the same attempt was just refused because saving
+            // failed. This close is cancelled too and the flag is reset, so the next close attempt
+            // goes through the save prompt again.
             if (!this.m_bAllowChangeComponent)
             {
                 this.m_bAllowChangeComponent = true;
@@ -2552,8 +2552,11 @@ namespace BelneLia.BatchPlus.ResourceDialogs
                     if (!this.ValidateData(this.cmbCompName.Text) || !this.UpdateChages(this.cmbCompName.Text))
                     {
                         // Leaving the flag false makes the immediate next Closing be cancelled as
-                        // well, so the window stays open after a failed validation or save.
+                        // well, so the window stays open after a failed validation or save. (The
+                        // Cancel button closes twice: its handler, then IsCancel.) Once the attempt
+                        // is handled the flag is set again, so the name list keeps reacting.
                         this.m_bAllowChangeComponent = false;
+                        this.Dispatcher.BeginInvoke(new Action(delegate { this.m_bAllowChangeComponent = true; }));
                         e.Cancel = true;
                         return;
                     }
