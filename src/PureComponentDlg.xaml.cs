@@ -4387,11 +4387,8 @@ namespace BelneLia.BatchPlus.ResourceDialogs
         {
             this.abpdcc.LogMethodCall(MethodInfo.GetCurrentMethod());
 
-            for (int row = (int)PureComponentGridConstant.NodeRangeDict[1700].X ; row < (int)PureComponentGridConstant.NodeRangeDict[1700].Y; row++)
-            {
-                this.SetCellValue(this.dgvPureComp.Records[row] as DataRecord, string.Empty, 1);
-                this.SetCellValue(this.dgvPureComp.Records[row] as DataRecord, string.Empty, 2);
-            }
+            // The atom rows are the formula rows, cleared through the cell status.
+            this.ClearFormulaGrid();
         }
 
         /// <summary>
